@@ -1,0 +1,12 @@
+namespace AmplifyBloom
+{
+	/// <summary>
+	/// Square is 0, the default when no shape is set.
+	/// </summary>
+	public enum ApertureShape
+	{
+		Square,
+		Hexagon,
+		Octagon
+	}
+}

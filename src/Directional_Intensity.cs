@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// Shadows use shadow_intensity when the light is at or above min_intensity, otherwise none.
+/// </summary>
+public class Directional_Intensity : MonoBehaviour
+{   
+    public Light directional;
+    public float min_intensity;
+    public float shadow_intensity;
+    float shadowFloat;
+    float finalShadow;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        shadowFloat = Mathf.Lerp(shadowFloat, finalShadow, Time.deltaTime/5);
+        // This branch always overwrites shadowFloat, so the Lerp above has no effect on the
+        // result.
+        if(directional.intensity >= min_intensity)
+        {
+            shadowFloat = shadow_intensity;
+        }else
+        {
+            shadowFloat = 0;
+        }
+        directional.shadowStrength = shadowFloat;
+    }
+}

@@ -1,0 +1,14 @@
+namespace TGS.PathFinding {
+
+    /// <summary>
+    /// Starts at 1, so the default value 0 matches no formula.
+    /// </summary>
+    public enum HeuristicFormula {
+        Manhattan = 1,
+        MaxDXDY = 2,
+        DiagonalShortCut = 3,
+        Euclidean = 4,
+        EuclideanNoSQR = 5,
+        Custom1 = 6
+    }
+}
