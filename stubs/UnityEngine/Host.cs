@@ -12,6 +12,12 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>A control that a click from the host or a test reaches (Button, Toggle, ...).</summary>
+    /// <summary>An engine component that advances each frame after Update (animations, agents, sounds, fades).</summary>
+    internal interface IEngineTick
+    {
+        void EngineTick();
+    }
+
     internal interface IClickable
     {
         /// <summary>Clicks it; false where Unity would not (not interactable).</summary>
@@ -145,6 +151,8 @@ namespace UnityStandIn
             }
             PhysicsWorld.MouseEvents();
             World.Broadcast("Update");
+            foreach (Component c in World.Components<Component>().ToList())
+                if (c is IEngineTick t && (!(c is Behaviour b) || b.enabled)) t.EngineTick();
             Invokes.Run();
             Coroutines.Resume(Coroutines.Phase.Update);
             World.Broadcast("LateUpdate");
