@@ -1429,10 +1429,10 @@ public class AI : MonoBehaviour
         }
         if (isOnPossesionRange || OutOfHouse)
         {
-            // This condition is true for any speed whenever walkSpeed < runSpeed. Footsteps fire
-            // at 29% and 78% of each loop, and the clip is rewound at 99% so each step sounds only
-            // once per cycle.
-            if (agent.maxSpeed >= walkSpeed || agent.maxSpeed < runSpeed)
+            // Only in the walk band (walkSpeed <= maxSpeed < runSpeed). Footsteps fire at 29% and
+            // 78% of each loop, and the clip is rewound at 99% so each step sounds only once per
+            // cycle.
+            if (agent.maxSpeed >= walkSpeed && agent.maxSpeed < runSpeed)
             {
                 if (!outOfHouseAndDisabled)
                 {

@@ -77,7 +77,7 @@ public class CameraTrigger : MonoBehaviour
                             }
 
                             PS.warningSpawner.SpawnWarning("camera_caught_you");
-                            PS.StartPoliceChase(1);
+                            PS.StartPoliceChase(1, null);
 
                         }
 
@@ -93,7 +93,7 @@ public class CameraTrigger : MonoBehaviour
                             {
                                 calledPolice = true;
                                 PS.PoliceManager.Update_Last_Location();
-                                PS.StartPoliceChase(2);
+                                PS.StartPoliceChase(2, null);
                                 PS.warningSpawner.SpawnWarning("camera_caught_you");
                             }
                         }

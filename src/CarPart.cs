@@ -72,7 +72,6 @@ public class CarPart : MonoBehaviour
 			// Builds the save key; for example, item_name "wheel" with item_array 2 gives
 			// "carpart_wheel_2".
 			itemPref = "carpart_" + item_name + "_" + item_array.ToString();
-			SPrefs.SetInt(itemPref, 0);
 			if(SPrefs.GetInt(itemPref) >= 1)
 			{
 				gameObject.SetActive(false);

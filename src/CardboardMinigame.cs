@@ -89,7 +89,8 @@ public class CardboardMinigame : MonoBehaviour
     {
        
         GameObject objToSpawn = current_box.GetComponent<Pickupable>().itemScript.cardboard_spawn_item_ID.drop_object;
-        
+        currentItemID = current_box.GetComponent<Pickupable>().itemScript.cardboard_spawn_item_ID.item_ID;
+
         GameObject spawnedObj = Instantiate(objToSpawn, spawn_pos.position, spawn_pos.rotation);
         spawnedObj.SetActive(true);
         spawnedObj.GetComponent<Rigidbody>().isKinematic = false;

@@ -20,14 +20,12 @@ public class Directional_Intensity : MonoBehaviour
     void Update()
     {
         shadowFloat = Mathf.Lerp(shadowFloat, finalShadow, Time.deltaTime/5);
-        // This branch always overwrites shadowFloat, so the Lerp above has no effect on the
-        // result.
         if(directional.intensity >= min_intensity)
         {
-            shadowFloat = shadow_intensity;
+            finalShadow = shadow_intensity;
         }else
         {
-            shadowFloat = 0;
+            finalShadow = 0;
         }
         directional.shadowStrength = shadowFloat;
     }

@@ -37,7 +37,7 @@ public class IntroCheckStatus : MonoBehaviour
                 vaseDestroyed = true;
             }
 
-            GameObject[] allItems = GameObject.FindGameObjectsWithTag("Pickup");
+            GameObject[] allItems = GameObject.FindGameObjectsWithTag("Pickupable");
 
             // Assumed taken until a matching pickup is found; "(Clone)" covers spawned copies.
             keyTaken = true;

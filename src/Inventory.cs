@@ -845,8 +845,8 @@ public class Inventory : MonoBehaviour
 
         int vsyncIndex = EpicPrefs.GetInt("VSync");
 
-        // Dropdown index 0 maps to vSyncCount 1, index 1 to 2, and index 3 to 0. Any other index
-        // leaves vSyncCount as it was.
+        // Dropdown index 0 maps to vSyncCount 1, index 1 to 2, and index 2 ("off") to 0. Any other
+        // index leaves vSyncCount as it was.
         if (vsyncIndex == 0)
         {
             QualitySettings.vSyncCount = 1;
@@ -857,7 +857,7 @@ public class Inventory : MonoBehaviour
             QualitySettings.vSyncCount = 2;
         }
 
-        if (vsyncIndex == 3)
+        if (vsyncIndex == 2)
         {
             QualitySettings.vSyncCount = 0;
         }

@@ -4464,6 +4464,7 @@ public class PlayerScript : MonoBehaviour
                                     found_count++;
                                 }
                             }
+                            if (found_count >= 1)
                             {
                                 Hack_Electronics_Activate();
                             }
@@ -4949,9 +4950,9 @@ public class PlayerScript : MonoBehaviour
             }
 
         }
-        // Hand and camera animations run only when the hands are visible, or always in a vehicle.
-        // In a vehicle the else branch forces the idle camera.
-        if (!hideHands || is_in_vehicle)
+        // Hand and camera animations run on foot with the hands shown; otherwise (also in a
+        // vehicle) the else branch sets the idle camera and runs the caught timer.
+        if (!hideHands && !is_in_vehicle)
         {
             if (!leaning)
             {

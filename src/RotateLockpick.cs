@@ -37,6 +37,7 @@ public class RotateLockpick : MonoBehaviour
 
         rotX = 48;
         rotZ = 0;
+        unlocked = false;
     }
     // Update is called once per frame
     void Update()

@@ -86,11 +86,9 @@ public class Shop_Button : MonoBehaviour
         }
         else
         {
-            // CheckStory runs before the reset here, so the unlock below overrides a story lock on
-            // this path.
-            CheckStory();
             lockedImg.enabled = false;
             value_txt.enabled = true;
+            CheckStory();
         }
 
 

@@ -50,14 +50,8 @@ public class StockManager : MonoBehaviour
         RefreshStock();
     }
 
-    /// <summary>
-    /// The flag is set to 1 right before it is read, so prices are always re-rolled here and the
-    /// else branch never runs.
-    /// </summary>
     public void RefreshStock()
     {
-        SPrefs.SetInt("RefreshStock", 1);
-
         if (SPrefs.GetInt("RefreshStock") == 1)
         {
 
