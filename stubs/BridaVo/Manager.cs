@@ -8,6 +8,8 @@ namespace BridaVo
 
         public static void SetCurrentLanguage(SupportedLanguages language) { s_Language = language; }
 
+        public static SupportedLanguages GetCurrentLanguage() { return s_Language; }
+
         /// <summary>The key's text in the current language: with no table shipped, the key itself.</summary>
         public static string GetText(string key) { return key; }
 
