@@ -146,13 +146,16 @@ namespace UnityEngine
             s.weight = 0f;
         }
 
+        /// <summary>As Unity, the default clip starts when the object turns active (or on its first frame).</summary>
+        internal void AutoPlay()
+        {
+            m_Ticked = true;
+            if (playAutomatically && !isPlaying) Play();
+        }
+
         void IEngineTick.EngineTick()
         {
-            if (!m_Ticked)
-            {
-                m_Ticked = true;
-                if (playAutomatically && !isPlaying) Play();
-            }
+            if (!m_Ticked) AutoPlay();
             foreach (AnimationState s in m_States)
             {
                 if (!s.enabled || s.m_StartFrame == Time.frameCount) continue;

@@ -140,6 +140,7 @@ namespace UnityEngine
                 foreach (GameObject g in all)
                     foreach (Component c in g.ComponentsList.ToArray())
                         if (c is MonoBehaviour mb && !mb.m_Destroyed && g.activeInHierarchy) Activate(mb);
+                        else if (c is Animation an && an.enabled && g.activeInHierarchy) an.AutoPlay();
             }
             else
             {
