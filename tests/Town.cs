@@ -1,0 +1,95 @@
+using System;
+using System.Linq;
+using Pathfinding;
+using SensorToolkit;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+using Object = UnityEngine.Object;
+
+/// <summary>The stealth, police and intel jobs' shared scene: fixture B with a police manager, a warning spawner and residents.</summary>
+public static class Town
+{
+    public static Rig Scene(Action<Rig> setup = null)
+    {
+        return Rig.Player(r =>
+        {
+            Police_Manager pm = new GameObject("Police").AddComponent<Police_Manager>();
+            pm.PoliceChaseUI = Labelled<Animation>("ChaseUI");
+            pm.StarsPolice = Rig.Objects(3, "Star").Select(o => { Image i = o.AddComponent<Image>(); i.enabled = false; return i; }).ToArray();
+            pm.policeSpawns = Rig.Objects(2, "Spawn").Select(o => o.transform).ToArray();
+            pm.police_on_scene = Sound(pm.gameObject);
+            Wiring.Wire(pm);
+            r.PS.PoliceManager = pm;
+            GameObject w = new GameObject("Warnings") { tag = "Warning_Spawner" };
+            r.PS.warningSpawner = w.AddComponent<WarningTextSpawner>();
+            r.PS.warningSpawner.textObject = Labelled<Animation>("Warning").gameObject;
+            r.GM.location_scripts.Add(new Location_Manager { location_string = "TownAlert" });
+            r.PS.PoliceSource.clip = Clip();
+            r.PS.LockpickActivate.AddComponent<CanvasGroup>();
+            new GameObject("Picked") { tag = "Picked_Items_List" }.AddComponent<Picked_Items_List>();
+            setup?.Invoke(r);
+        });
+    }
+
+    /// <summary>A component on an object with a Text under it (the UI that code fills with GetComponentInChildren).</summary>
+    public static T Labelled<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        new GameObject("Text").AddComponent<Text>().transform.SetParent(go.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    public static Transform At(Vector3 p) => new GameObject("Point") { transform = { position = p } }.transform;
+
+    public static AudioClip Clip() => AudioClip.Create("clip", 44100, 1, 44100, false);
+
+    public static AudioSource Sound(GameObject on)
+    {
+        AudioSource s = on.AddComponent<AudioSource>();
+        s.playOnAwake = false;
+        s.clip = Clip();
+        return s;
+    }
+
+    /// <summary>The state plays now (a blank clip shows as playing every other frame).</summary>
+    public static bool Plays(Animation anim, string state) => Engine.RunUntil(() => anim.IsPlaying(state), 0.05f);
+
+    public static int Count(string text) => Object.FindObjectsOfType<Text>().Count(t => t.text == text);
+
+    /// <summary>A resident on the property at <paramref name="pos"/> facing the player, standing at its spot all day.</summary>
+    public static AI Resident(Vector3 pos, Action<AI> setup = null)
+    {
+        return Engine.Build(() =>
+        {
+            GameObject go = new GameObject("Resident") { tag = "NPC", layer = 9 };
+            go.transform.position = pos;
+            go.transform.rotation = Quaternion.LookRotation(new Vector3(-pos.x, 0f, -pos.z));
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<RichAI>();
+            go.AddComponent<HighlightPlus.HighlightEffect>();
+            new GameObject("Body").AddComponent<SkinnedMeshRenderer>().transform.SetParent(go.transform, false);
+            AI ai = go.AddComponent<AI>();
+            ai.NPCAnim = go.AddComponent<Animation>();
+            ai.Sensors_Holder = new GameObject("Sensors");
+            ai.Sensors_Holder.transform.SetParent(go.transform, false);
+            GameObject eyes = new GameObject("Eyes");
+            eyes.transform.SetParent(ai.Sensors_Holder.transform, false);
+            eyes.AddComponent<RaySensor>();
+            eyes.AddComponent<LookAt>().GetPlayer = true;
+            eyes.AddComponent<Sensor_Range>();
+            ai.BehaviourNumber = new int[24];
+            ai.walkDestinations = new[] { new GameObject("Spot").transform };
+            ai.walkDestinations[0].position = pos;
+            ai.idleNames = new[] { "Idle" };
+            ai.changePositions = new bool[1];
+            ai.VoiceSource = Sound(go);
+            ai.FootstepSource = Sound(go);
+            ai.surprise_sounds = ai.scream_sounds = ai.choke_sounds = ai.wake_scared_sounds = ai.Concrete = ai.Wood = new[] { Clip() };
+            ai.isOnPossesion = true;
+            setup?.Invoke(ai);
+            Wiring.Wire(ai);
+            return ai;
+        });
+    }
+}
