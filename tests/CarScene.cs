@@ -19,13 +19,7 @@ public class CarScene
         {
             s.R = r;
             r.PS.mask = ~0;
-            r.PS.current_vehicle = null;
-            r.PS.SlowOpen.fillAmount = 0f;
             r.PS.mouseSensitivityOriginal = 2f;
-            r.PS.invScript.fovSlider.maxValue = 60f;
-            r.PS.invScript.fovSlider.value = 60f;
-            r.PS.LockpickActivate.AddComponent<CanvasGroup>();
-            r.PS.ControlsObjects = Rig.Objects(13);
             r.PS.warningSpawner = Spawner();
             new GameObject("Skills").tag = "SkillManager";
             HeadTilt head = new GameObject("Head").AddComponent<HeadTilt>();

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -16,7 +15,6 @@ public class CheatTests : EngineTest
         {
             new GameObject("Resident").AddComponent<AI>().enabled = false;
             Wiring.Wire(new GameObject("Jobs") { tag = "JobManager" }.AddComponent<JobManager>());
-            typeof(GameManager).GetField("PS", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(r.GM, r.PS);
             r.GM.load_random_BGs = new Sprite[1];
             r.GM.tips.TipNames = r.GM.tips.TipContents = new[] { "" };
             r.GM.tips.TipImages = new Sprite[1];

@@ -111,7 +111,6 @@ public class GarageTests : EngineTest
     {
         rig = T6.Player(r =>
         {
-            r.PS.ControlsObjects = Rig.Objects(13);
             r.GM.garageContentHolder.gameObject.AddComponent<VerticalLayoutGroup>();
             r.GM.carPartItemScripts.Add(LockerItem());
         }, session: true);
@@ -218,7 +217,6 @@ public class GarageTests : EngineTest
             r.GM.garageContentHolder.gameObject.AddComponent<VerticalLayoutGroup>();
             r.GM.carPartItemScripts.Add(LockerItem());
             r.PS.GarageLockerCanvas.AddComponent<Animator>();
-            r.PS.MainCanvas.AddComponent<CanvasGroup>();
             foreach (string n in new[] { "item_name", "Weight", "Value" }) Child<Text>(r.GM.SelectedGarageWindow, n);
             T6.Ahead(r, "Locker", "GarageLocker").AddComponent<GarageLocker>().gameObject.AddComponent<HighlightEffect>();
         }, session: true);

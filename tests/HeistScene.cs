@@ -15,12 +15,8 @@ public static class Heist
         Rig rig = Rig.Player(r =>
         {
             r.PS.mask = -1;
-            r.PS.ControlsObjects = Rig.Objects(13);
             r.PS.LockTypes = Rig.Objects(1);
             r.GM.ImportantObjectsLocate = Rig.Objects(1);
-            r.PS.LockpickActivate.AddComponent<CanvasGroup>();
-            r.PS.invScript.fovSlider.maxValue = 120f;
-            r.PS.invScript.fovSlider.value = 60f;
             Box("LockDamage", "LockDamageAnim", Vector3.down * 9f).AddComponent<Animation>();
             new GameObject("Skills") { tag = "SkillManager" }.AddComponent<Skill_Manager>().enabled = false;
             setup?.Invoke(r);

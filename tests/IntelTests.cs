@@ -257,7 +257,6 @@ public class IntelTests : EngineTest
         NPCHabits h = null;
         Rig rig = Town.Scene(r =>
         {
-            r.Save.PS = r.PS;
             r.PS.ThemeMusic.volume = 0f;
             GameObject collider = new GameObject("PossesionCollider") { tag = "PossesionCollider" };
             collider.transform.SetParent(r.PS.transform, false);

@@ -17,14 +17,10 @@ public static class LootScene
         {
             Inventory inv = rig.PS.invScript;
             inv.gameObject.SetActive(true);
-            inv.PS = rig.PS;
             inv.PauseObj = rig.PS.PauseMenuObj;
             inv.parent = inv.ContentObj.transform;
             inv.gameObject.AddComponent<CanvasScaler>();
             rig.GM.StoryObject.gameObject.AddComponent<Animation>();
-            rig.PS.MainCanvas.AddComponent<CanvasGroup>();
-            rig.PS.LockpickActivate.AddComponent<CanvasGroup>();
-            rig.PS.ControlsObjects = Rig.Objects(13);
             inv.ButtonsSelectType = Enumerable.Range(0, 4).Select(i => new GameObject("Filter" + i).AddComponent<CanvasGroup>()).ToArray();
             inv.AllButtons = Enumerable.Range(0, 4).Select(i =>
             {

@@ -325,10 +325,6 @@ public class PoliceTests : EngineTest
         Assert.Equal(tased, rig.PS.enemyT == cop.transform);
     }
 
-    /// <summary>Sets what the disabled component's Start would have looked up.</summary>
-    static void Started(object component, string field, object value) =>
-        component.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(component, value);
-
     static Rig Caught(System.Action<Rig> setup = null)
     {
         Rig rig = Town.Scene(r =>
@@ -337,8 +333,6 @@ public class PoliceTests : EngineTest
             r.GM.tips.TipImages = new Sprite[1];
             setup?.Invoke(r);
         });
-        Started(rig.GM, "PS", rig.PS);
-        Started(rig.Save, "invScript", rig.PS.invScript);
         Engine.Run(0.5f);
         return rig;
     }

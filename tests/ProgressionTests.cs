@@ -141,7 +141,6 @@ public class ProgressionTests : EngineTest
             link.nextSkill = new[] { s[0].GetComponent<Image>() };
             s[skill].can_learn = true;
             sis = Notices();
-            r.PS.invScript.PS = r.PS;
             r.PS.skillXP = 1;
             r.PS.currentLvl = 2;
         });

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityStandIn;
 
@@ -5,7 +6,8 @@ using UnityStandIn;
 /// The player baseline that every job starting in PlayerScript needs (JOBS.md fixture B): a player on a floor
 /// with its motor, mouse look and light detector, the main camera, the GameManager (present but not running:
 /// its Start would begin a location load) with its SaveGame, a DroneManager and a Pickpocket_Manager. Every
-/// other field is wired as a loaded scene would leave it; a test sets what its job reads.
+/// other field is wired as a loaded scene would leave it, with what fixture B adds (the HUD's canvas groups,
+/// no vehicle, the hubs pointing at the player as their Start would); a test sets what its job reads.
 /// </summary>
 public class Rig
 {
@@ -58,15 +60,32 @@ public class Rig
             new GameObject("DroneManager").AddComponent<DroneManager>().enabled = false;
             new GameObject("Pickpocket").AddComponent<Pickpocket_Manager>().enabled = false;
 
-            Wiring.Wire(rig.PS);
+            Wiring.Wire(rig.PS, "current_vehicle");
             Wiring.Wire(rig.GM);
             Wiring.Wire(rig.Save);
             rig.PS.GM = rig.GM;
-            rig.PS.invScript.PauseObjects = Objects(4);
-            rig.PS.invScript.OptionButtons = Objects(1);
+            rig.Save.PS = rig.PS;
+            Started(rig.GM, "PS", rig.PS);
+            Started(rig.Save, "invScript", rig.PS.invScript);
+            rig.PS.LockpickActivate.AddComponent<CanvasGroup>();
+            rig.PS.MainCanvas.AddComponent<CanvasGroup>();
+            rig.PS.SlowOpen.fillAmount = 0f;
+            rig.PS.ControlsObjects = Objects(13);
+            Inventory inv = rig.PS.invScript;
+            inv.PS = rig.PS;
+            inv.PauseObjects = Objects(4);
+            inv.OptionButtons = Objects(1);
+            inv.fovSlider.maxValue = 120f;
+            inv.fovSlider.value = 60f;
             setup?.Invoke(rig);
         });
         return rig;
+    }
+
+    /// <summary>Sets a private field that the component's Start would have looked up (its Start doesn't run).</summary>
+    static void Started(object component, string field, object value)
+    {
+        component.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
     }
 
     /// <summary>Blank objects for an array field that the code indexes.</summary>

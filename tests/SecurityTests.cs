@@ -71,7 +71,6 @@ public class SecurityTests : EngineTest
         {
             Heist.Police(r);
             Heist.Prompts(r.PS.Hack_ATM_Info, 2);
-            r.PS.MainCanvas.AddComponent<CanvasGroup>();
             GameObject go = Heist.Box("ATM", "ATM", Heist.Front);
             go.AddComponent<HighlightPlus.HighlightEffect>();
             atm = go.AddComponent<ATM_Object>();

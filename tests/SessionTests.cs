@@ -45,7 +45,6 @@ public class SessionTests : EngineTest
         return T2.Session(r =>
         {
             r.GM.enabled = false;
-            r.PS.current_vehicle = null;
             T2.Hud(r);
             r.PS.SelectionObjects = Rig.Objects(6, "Way");
             r.PS.SelectionObjects[4].AddComponent<UnityEngine.UI.Button>();

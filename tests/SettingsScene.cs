@@ -27,7 +27,6 @@ public static class SettingsScene
             Inventory inv = Make(false);
             inv.PS = r.PS;
             r.PS.invScript = inv;
-            r.Save.PS = r.PS;
             r.Save.enabled = true;
             setup?.Invoke(r);
         });

@@ -8,7 +8,6 @@ public static class T2
         return Rig.Player(r =>
         {
             r.GM.enabled = true;
-            r.Save.PS = r.PS;
             r.GM.LightObjects = Rig.Objects(3, "Light");
             r.GM.load_random_BGs = new Sprite[1];
             new GameObject("PickedList") { tag = "Picked_Items_List" }.AddComponent<Picked_Items_List>();
@@ -49,8 +48,6 @@ public static class T2
     /// <summary>The HUD groups the scene gives the player's canvases, and an interact ray that sees layer 0.</summary>
     public static void Hud(Rig r)
     {
-        r.PS.MainCanvas.AddComponent<CanvasGroup>();
-        r.PS.LockpickActivate.AddComponent<CanvasGroup>();
         r.PS.mask = 1;
     }
 }

@@ -11,10 +11,7 @@ public static class T6
         Rig rig = Rig.Player(r =>
         {
             r.PS.mask = ~0;
-            r.PS.current_vehicle = null;
-            r.PS.SlowOpen.fillAmount = 0f;
             r.PS.GarageLockerCanvas.SetActive(false);
-            r.PS.LockpickActivate.AddComponent<CanvasGroup>();
             if (session)
             {
                 SPrefs.SetInt("CurrentLocation", 98);

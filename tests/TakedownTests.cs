@@ -120,7 +120,6 @@ public class TakedownTests : EngineTest
         {
             HandsRig.Items(r);
             HandsRig.Boot(r);
-            r.PS.current_vehicle = null;
             gas = Wiring.Wire(r.PS.gasTankObject.AddComponent<SleepingGas>());
             gas.gas_sensor = new GameObject("GasSensor").AddComponent<RangeSensor>();
             gas.Gas_Prefab = HandsRig.Prefab("Gas");

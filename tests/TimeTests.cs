@@ -71,7 +71,6 @@ public class TimeTests : EngineTest
     {
         Rig rig = T6.Player(r =>
         {
-            r.PS.MainCanvas.AddComponent<CanvasGroup>();
             r.GM.sky_module.gameObject.SetActive(true);
         }, session: true);
         SetClock(rig, 10);
@@ -123,7 +122,6 @@ public class TimeTests : EngineTest
     {
         Rig rig = T6.Player(r =>
         {
-            r.PS.MainCanvas.AddComponent<CanvasGroup>();
             GameObject seat = new GameObject("Car");
             seat.SetActive(false);
             r.PS.current_vehicle = Wiring.Wire(seat.AddComponent<CarController>());

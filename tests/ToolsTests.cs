@@ -116,7 +116,6 @@ public class ToolsTests : EngineTest
         {
             r.PS.SpotNPCMask = ~0;
             r.PS.mouseSensitivityOriginal = 4f;
-            r.PS.invScript.fovSlider.maxValue = 120f;
             r.PS.invScript.fovSlider.value = 70f;
             r.Cam.fieldOfView = 70f;
         });

@@ -26,7 +26,6 @@ public static class Town
             r.PS.warningSpawner.textObject = Labelled<Animation>("Warning").gameObject;
             r.GM.location_scripts.Add(new Location_Manager { location_string = "TownAlert" });
             r.PS.PoliceSource.clip = Clip();
-            r.PS.LockpickActivate.AddComponent<CanvasGroup>();
             new GameObject("Picked") { tag = "Picked_Items_List" }.AddComponent<Picked_Items_List>();
             setup?.Invoke(r);
         });
