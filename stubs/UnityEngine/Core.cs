@@ -21,13 +21,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time - LevelLoadTime; } }
         public static int frameCount { get; internal set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        internal static float LevelLoadTime;
         internal static bool InFixedStep;
 
         public static float timeScale
@@ -42,7 +37,7 @@ namespace UnityEngine
 
         internal static void ResetStatics()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = LevelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             fixedDeltaTime = 0.02f;
             s_TimeScale = 1f;
@@ -83,12 +78,7 @@ namespace UnityEngine
         static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector2 mouseScrollDelta { get { return new Vector2(0f, GetAxis("Mouse ScrollWheel")); } }
-        public static bool anyKey { get { return s_Held.Count > 0; } }
         public static bool anyKeyDown { get { return s_Down.Count > 0; } }
-        public static string inputString { get; internal set; } = "";
-        public static bool mousePresent { get { return true; } }
-        public static int touchCount { get { return 0; } }
 
         internal static void SetKey(KeyCode key, bool held)
         {
@@ -106,38 +96,11 @@ namespace UnityEngine
             foreach (KeyCode k in s_Held) if (!s_Next.Contains(k)) s_Up.Add(k);
             s_Held.Clear();
             s_Held.UnionWith(s_Next);
-            var sb = new StringBuilder();
-            foreach (KeyCode k in s_Down)
-                if (k >= KeyCode.A && k <= KeyCode.Z || k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 || k == KeyCode.Space) sb.Append((char)(int)k);
-            inputString = sb.ToString();
         }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-
-        static KeyCode KeyFromName(string name)
-        {
-            if (name.Length == 1 && char.IsLetterOrDigit(name[0]))
-                return char.IsDigit(name[0]) ? KeyCode.Alpha0 + (name[0] - '0') : KeyCode.A + (char.ToLowerInvariant(name[0]) - 'a');
-            switch (name.ToLowerInvariant())
-            {
-                case "space": return KeyCode.Space;
-                case "escape": return KeyCode.Escape;
-                case "tab": return KeyCode.Tab;
-                case "return": case "enter": return KeyCode.Return;
-                case "left shift": return KeyCode.LeftShift;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-            }
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
@@ -151,32 +114,12 @@ namespace UnityEngine
             {
                 case "Horizontal": return Keys(KeyCode.D, KeyCode.RightArrow) - Keys(KeyCode.A, KeyCode.LeftArrow);
                 case "Vertical": return Keys(KeyCode.W, KeyCode.UpArrow) - Keys(KeyCode.S, KeyCode.DownArrow);
-                case "Jump": return Keys(KeyCode.Space, KeyCode.None);
-                case "Fire1": return Keys(KeyCode.Mouse0, KeyCode.LeftControl);
-                case "Fire2": return Keys(KeyCode.Mouse1, KeyCode.LeftAlt);
                 case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
             }
             throw new ArgumentException("Input Axis " + axisName + " is not setup.\n To change the input settings use: Edit -> Settings -> Input");
         }
 
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-        public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-        public static bool GetButtonDown(string buttonName) { return ButtonKeys(buttonName).Any(GetKeyDown); }
-        public static bool GetButtonUp(string buttonName) { return ButtonKeys(buttonName).Any(GetKeyUp); }
-
-        static KeyCode[] ButtonKeys(string name)
-        {
-            switch (name)
-            {
-                case "Jump": return new[] { KeyCode.Space };
-                case "Fire1": return new[] { KeyCode.Mouse0, KeyCode.LeftControl };
-                case "Fire2": return new[] { KeyCode.Mouse1, KeyCode.LeftAlt };
-                case "Submit": return new[] { KeyCode.Return, KeyCode.Space };
-                case "Cancel": return new[] { KeyCode.Escape };
-            }
-            throw new ArgumentException("Input Button " + name + " is not setup.");
-        }
 
         static float Keys(KeyCode a, KeyCode b) { return GetKey(a) || GetKey(b) ? 1f : 0f; }
 
@@ -184,7 +127,6 @@ namespace UnityEngine
         {
             s_Next.Clear(); s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Axes.Clear();
             mousePosition = Vector3.zero;
-            inputString = "";
         }
     }
 
@@ -207,27 +149,19 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
         public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
 
         internal static void ResetStatics() { Lines.Clear(); }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -237,15 +171,8 @@ namespace UnityEngine
 
         public static bool isPlaying { get { return true; } }
         public static bool isFocused { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
         public static string productName { get { return "Game"; } }
         public static string companyName { get { return "DefaultCompany"; } }
-        public static string version { get { return "1.0"; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
-        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
 
         /// <summary>The folder of the saved data; the variable UNITY_STANDIN_DATA points it elsewhere.</summary>
         public static string persistentDataPath
@@ -266,7 +193,6 @@ namespace UnityEngine
             Debug.Log("Application.Quit");
         }
 
-        public static void Quit(int exitCode) { Quit(); }
 
         public static void OpenURL(string url)
         {
@@ -283,8 +209,6 @@ namespace UnityEngine
         [Obsolete("Use SceneManager.GetActiveScene")]
         public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
 
-        [Obsolete("Use SceneManager.GetActiveScene")]
-        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
 
         internal static void ResetStatics()
         {

@@ -209,7 +209,7 @@ namespace UnityStandIn
                 if (c is IClickable clickable) taken |= clickable.Click();
                 else if (c is IPointerClickHandler handler)
                 {
-                    handler.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
+                    handler.OnPointerClick(new PointerEventData { button = PointerEventData.InputButton.Left });
                     taken = true;
                 }
             }

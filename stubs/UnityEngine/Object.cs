@@ -9,7 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -18,7 +17,6 @@ namespace UnityEngine
         string m_Name = "";
         readonly int m_InstanceId = ++s_NextId;
 
-        public HideFlags hideFlags { get; set; }
 
         public string name
         {

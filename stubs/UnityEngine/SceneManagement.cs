@@ -13,9 +13,6 @@ namespace UnityEngine
 
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         /// <summary>Finishes the operation on the first frame after the one that asked for it.</summary>
         internal void Tick()
@@ -23,11 +20,9 @@ namespace UnityEngine
             if (isDone) return;
             if (Time.frameCount < m_ReadyFrame) { progress = 0.5f; return; }
             progress = 0.9f;
-            if (!allowSceneActivation) return;
             m_Complete?.Invoke();
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 }
@@ -72,14 +67,10 @@ namespace UnityEngine.SceneManagement
         static readonly List<AsyncOperation> s_Pending = new List<AsyncOperation>();
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount { get { return World.Scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return Registered.Count; } }
 
         internal static void RaiseSceneLoaded(Scene s, LoadSceneMode mode) { sceneLoaded?.Invoke(s, mode); }
-        internal static void RaiseSceneUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
 
         static Entry Find(string name) { return Registered.FirstOrDefault(e => e.Name == name || e.Name.EndsWith("/" + name)); }
 
@@ -92,16 +83,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return World.SceneOf(World.ActiveSceneHandle); }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
-            World.ActiveSceneHandle = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-
-        public static Scene GetSceneAt(int index) { return World.Scenes[index]; }
         public static Scene GetSceneByName(string name) { return World.Scenes.FirstOrDefault(s => s.name == name); }
         public static Scene GetSceneByBuildIndex(int buildIndex) { return World.Scenes.FirstOrDefault(s => s.buildIndex == buildIndex); }
 
@@ -138,11 +119,7 @@ namespace UnityEngine.SceneManagement
         static AsyncOperation Queue(string name, int index, Action builder, LoadSceneMode mode, int frames)
         {
             var op = new AsyncOperation { m_ReadyFrame = Time.frameCount + frames };
-            op.m_Complete = () =>
-            {
-                World.LoadSceneNow(name, index, builder, mode == LoadSceneMode.Additive);
-                if (mode == LoadSceneMode.Single) Time.LevelLoadTime = Time.time;
-            };
+            op.m_Complete = () => World.LoadSceneNow(name, index, builder, mode == LoadSceneMode.Additive);
             s_Pending.Add(op);
             return op;
         }
@@ -191,8 +168,6 @@ namespace UnityEngine.SceneManagement
             Registered.Clear();
             s_Pending.Clear();
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
     }
 }

@@ -123,11 +123,6 @@ namespace UnityEngine
             hasChanged = true;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-        }
-
         public Transform Find(string n)
         {
             Transform t = this;
@@ -142,8 +137,6 @@ namespace UnityEngine
             return t;
         }
 
-        [Obsolete("FindChild has been deprecated. Use Find instead (UnityUpgradable) -> Find([mscorlib] System.String)", false)]
-        public Transform FindChild(string n) { return Find(n); }
 
         public bool IsChildOf(Transform p)
         {
@@ -151,7 +144,6 @@ namespace UnityEngine
             return false;
         }
 
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
@@ -193,8 +185,6 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
 
         public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
         public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
@@ -275,8 +265,6 @@ namespace UnityEngine
     {
         public Vector2 anchoredPosition { get; set; }
         public Vector2 sizeDelta { get; set; }
-        public Vector2 anchorMin { get; set; }
-        public Vector2 anchorMax { get; set; }
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
@@ -284,18 +272,9 @@ namespace UnityEngine
 
         public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
-        }
-
         internal void CopyFrom(RectTransform o)
         {
-            anchoredPosition = o.anchoredPosition; sizeDelta = o.sizeDelta; anchorMin = o.anchorMin; anchorMax = o.anchorMax;
+            anchoredPosition = o.anchoredPosition; sizeDelta = o.sizeDelta;
             pivot = o.pivot; offsetMin = o.offsetMin; offsetMax = o.offsetMax;
         }
     }

@@ -395,7 +395,6 @@ namespace UnityEngine
                 DestroyNow(go);
             Scenes.RemoveAll(s => s.handle == scene.handle);
             if (ActiveSceneHandle == scene.handle) ActiveSceneHandle = Scenes.Count > 0 ? Scenes[0].handle : 0;
-            SceneManager.RaiseSceneUnloaded(scene);
         }
 
         internal static GameObject[] RootsOf(int handle)
