@@ -24,7 +24,7 @@ public class AstarPath : MonoBehaviour
 
     public NNInfo GetNearest(Vector3 position)
     {
-        return new NNInfo(new GraphNode { Walkable = true, position = (Int3)position }, position);
+        return new NNInfo(new GraphNode { Walkable = true, position = (Int3)position });
     }
 
     internal static void ResetStatics()
@@ -44,12 +44,10 @@ namespace Pathfinding
     public struct NNInfo
     {
         public readonly GraphNode node;
-        public readonly Vector3 position;
 
-        public NNInfo(GraphNode node, Vector3 position)
+        public NNInfo(GraphNode node)
         {
             this.node = node;
-            this.position = position;
         }
     }
 

@@ -29,12 +29,10 @@ namespace BrisaRio.InputManager.UI
 
     public class AxisSlider : Slider
     {
-        /// <summary>The axis action whose setting this slider edits.</summary>
-        KeyAxisAction m_AxisAction;
-
         public float Value { get { return value; } set { this.value = value; } }
 
-        public void SetEditableAxisAction(KeyAxisAction axisAction) { m_AxisAction = axisAction; }
+        /// <summary>The axis action whose setting this slider edits: nothing here reads it back, so it is not kept.</summary>
+        public void SetEditableAxisAction(KeyAxisAction axisAction) { }
 
         public void SetupActionOnChange(Action<float> action) { onValueChanged.AddListener(v => action(v)); }
     }

@@ -57,14 +57,8 @@ namespace ch.sycoforge.Decal.Projectors.Geometry
     {
         readonly List<Vector3> m_Vertices = new List<Vector3>();
         readonly List<int> m_Triangles = new List<int>();
-        public readonly GameObject Root;
-        public readonly RecreationMode Mode;
 
-        public DynamicMesh(GameObject root, RecreationMode mode)
-        {
-            Root = root;
-            Mode = mode;
-        }
+        public DynamicMesh(GameObject root, RecreationMode mode) { }
 
         /// <summary>Adds the mesh's vertices, taken from its local space to world and then into the target's local space.</summary>
         public void Add(Mesh mesh, Matrix4x4 localToWorld, Matrix4x4 worldToLocal)

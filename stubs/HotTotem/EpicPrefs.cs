@@ -62,7 +62,6 @@ namespace HotTotem.EpicPrefs
         public static void SetInt(string name, int value, bool encrypted = false) { Set(name, value, encrypted); }
         public static float GetFloat(string name, bool encrypted = false) { return Get<float>(name, encrypted); }
         public static void SetFloat(string name, float value, bool encrypted = false) { Set(name, value, encrypted); }
-        public static string GetString(string name, bool encrypted = false) { return Get<string>(name, encrypted) ?? ""; }
         public static void SetString(string name, string value, bool encrypted = false) { Set(name, value, encrypted); }
 
         /// <summary>Forgets the loaded IV table, so the next use reads the files again.</summary>

@@ -1,8 +1,6 @@
 // Stand-in for TextMesh Pro: the text components (UI and world), their overflow mode and spacing, and the input
-// field whose end-of-edit event a scene wires (TMPro.Examples is declared in stubs/TMProExamples).
-using System;
+// field (TMPro.Examples is declared in stubs/TMProExamples).
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -24,13 +22,7 @@ namespace TMPro
 
     public class TMP_InputField : Selectable
     {
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         [SerializeField] string m_Text = "";
-
-        /// <summary>Called with the text when the player finishes editing (the scene wires it).</summary>
-        public SubmitEvent onEndEdit = new SubmitEvent();
 
         public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }

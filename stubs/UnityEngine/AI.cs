@@ -5,9 +5,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public bool hit { get; set; }
     }
 
     public static class NavMesh
@@ -17,7 +14,7 @@ namespace UnityEngine.AI
         /// <summary>Every point counts as on the mesh: the hit is the point itself.</summary>
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, hit = true };
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
     }
@@ -27,22 +24,15 @@ namespace UnityEngine.AI
         Vector3 m_Destination;
 
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
-        public bool pathPending { get { return false; } }
-        public Vector3 velocity { get; set; }
 
         public Vector3 destination
         {
             get { return hasPath ? m_Destination : transform.position; }
             set { SetDestination(value); }
         }
-
-        /// <summary>What is left of the straight path (0 without one).</summary>
-        public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -51,29 +41,14 @@ namespace UnityEngine.AI
             return true;
         }
 
-        public void ResetPath()
-        {
-            hasPath = false;
-            velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
-            return true;
-        }
-
         void IEngineTick.EngineTick()
         {
-            velocity = Vector3.zero;
             if (!hasPath || isStopped || Time.deltaTime <= 0f) return;
             Vector3 to = m_Destination - transform.position;
             float step = Mathf.Min(speed * Time.deltaTime, to.magnitude - stoppingDistance);
             if (step <= 0f) return;
             Vector3 dir = to.normalized;
             transform.position += dir * step;
-            velocity = dir * (step / Time.deltaTime);
             if (new Vector2(dir.x, dir.z).sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(new Vector3(dir.x, 0f, dir.z));
         }
     }

@@ -11,9 +11,8 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time;
-        public float value;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+        public Keyframe(float time, float value) { this.time = time; }
     }
 
     public class AnimationCurve
@@ -34,7 +33,6 @@ namespace UnityEngine
 
         /// <summary>Seconds: the last key of its curves (0 for a blank clip).</summary>
         public float length { get; private set; }
-        public bool legacy { get; set; } = true;
 
         /// <summary>Only the curve's extent is kept: it makes the clip that long.</summary>
         public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
@@ -53,7 +51,6 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public float time { get; set; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; }
         public WrapMode wrapMode { get; set; }
 
         /// <summary>True while it plays.</summary>
@@ -104,8 +101,6 @@ namespace UnityEngine
 
         public void AddClip(AnimationClip clip, string newName) { this[newName].clip = clip; }
 
-        public AnimationClip GetClip(string name) { return m_States.FirstOrDefault(x => x.name == name)?.clip; }
-
         /// <summary>Plays the default clip; false when there is none.</summary>
         public bool Play() { return clip != null && Play(clip.name); }
 
@@ -121,11 +116,9 @@ namespace UnityEngine
                 s.enabled = true;
                 s.m_StartFrame = Time.frameCount;
             }
-            s.weight = 1f;
             return true;
         }
 
-        public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
         public void Stop()
@@ -133,17 +126,10 @@ namespace UnityEngine
             foreach (AnimationState s in m_States) Halt(s);
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s = m_States.FirstOrDefault(x => x.name == name);
-            if (s != null) Halt(s);
-        }
-
         static void Halt(AnimationState s)
         {
             s.enabled = false;
             s.time = 0f;
-            s.weight = 0f;
         }
 
         /// <summary>As Unity, the default clip starts when the object turns active (or on its first frame).</summary>
@@ -171,59 +157,40 @@ namespace UnityEngine
     {
         readonly string m_Name;
 
-        internal AnimatorStateInfo(string name, float normalizedTime)
+        internal AnimatorStateInfo(string name)
         {
             m_Name = name;
-            this.normalizedTime = normalizedTime;
         }
-
-        public float normalizedTime { get; }
-        public float length { get { return 0f; } }
 
         /// <summary>Whether this is the state of that name (also as "Layer.State").</summary>
         public bool IsName(string name) { return m_Name != null && (name == m_Name || name.EndsWith("." + m_Name)); }
     }
 
-    /// <summary>Plays named states (blank: they end after a frame), holds the IK goals set on it and, each frame
-    /// while enabled, sends OnAnimatorIK to its object as the IK pass does.</summary>
+    /// <summary>Remembers the state it was told to play and, each frame while enabled, sends OnAnimatorIK to its
+    /// object as the IK pass does.</summary>
     public sealed class Animator : Behaviour, IEngineTick
     {
         string m_State;
-        float m_NormalizedTime;
-        int m_PlayFrame = -1;
-        readonly Vector3[] m_IKPositions = new Vector3[4];
-        readonly Quaternion[] m_IKRotations = new Quaternion[4];
-        readonly float[] m_IKPositionWeights = new float[4];
-        readonly float[] m_IKRotationWeights = new float[4];
-        Vector3 m_LookAtPosition;
-        float m_LookAtWeight;
-
-        public float speed { get; set; } = 1f;
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_State = stateName;
-            m_NormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-            m_PlayFrame = Time.frameCount;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State, m_NormalizedTime); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_State); }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { m_IKPositions[(int)goal] = goalPosition; }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { m_IKRotations[(int)goal] = goalRotation; }
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { m_IKPositionWeights[(int)goal] = Mathf.Clamp01(value); }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { m_IKRotationWeights[(int)goal] = Mathf.Clamp01(value); }
-        public Vector3 GetIKPosition(AvatarIKGoal goal) { return m_IKPositions[(int)goal]; }
-        public float GetIKPositionWeight(AvatarIKGoal goal) { return m_IKPositionWeights[(int)goal]; }
-        public void SetLookAtPosition(Vector3 lookAtPosition) { m_LookAtPosition = lookAtPosition; }
-        public void SetLookAtWeight(float weight) { m_LookAtWeight = Mathf.Clamp01(weight); }
+        /// <summary>Nothing is posed here, so the IK goals and look-at are not kept: nothing in the game reads them back.</summary>
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
+        public void SetLookAtPosition(Vector3 lookAtPosition) { }
+        public void SetLookAtWeight(float weight) { }
 
         void IEngineTick.EngineTick()
         {
-            if (m_State != null && Time.frameCount != m_PlayFrame && speed != 0f) m_NormalizedTime = 1f;
             World.SendMessage(gameObject, "OnAnimatorIK", 0, true);
         }
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
         internal AudioClip() { }
 
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
 
         /// <summary>Seconds: samples / frequency (0 for a blank clip).</summary>
@@ -17,7 +16,7 @@ namespace UnityEngine
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -33,7 +32,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public float spatialBlend { get; set; }
         public float spread { get; set; }
         public float dopplerLevel { get; set; } = 1f;
@@ -144,10 +142,5 @@ namespace UnityEngine.Audio
         }
 
         public bool GetFloat(string name, out float value) { return m_Values.TryGetValue(name, out value); }
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        internal AudioMixerGroup() { }
     }
 }

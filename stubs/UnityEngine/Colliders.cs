@@ -20,9 +20,6 @@ namespace UnityEngine
         /// <summary>The Rigidbody on this object or the nearest parent, whose body this collider is part of.</summary>
         public Rigidbody attachedRigidbody { get { return (Rigidbody)gameObject.GetComponentInParent(typeof(Rigidbody), true); } }
 
-        /// <summary>The point of the shape nearest to the position (the position itself when inside).</summary>
-        public Vector3 ClosestPoint(Vector3 position) { return Closest(position); }
-
         internal bool Live { get { return !m_Destroyed && m_Enabled && HasShape && gameObject.activeInHierarchy; } }
         internal virtual bool HasShape { get { return false; } }
         internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
@@ -231,7 +228,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         Mesh UsedMesh()
         {
@@ -269,19 +265,14 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>An upright capsule that moves only by Move/SimpleMove, sliding along the solid colliders it meets
+    /// <summary>An upright capsule that moves only by Move, sliding along the solid colliders it meets
     /// (their world boxes) and stepping onto ledges up to stepOffset high.</summary>
     public class CharacterController : CapsuleCollider
     {
-        float m_FallSpeed;
-
-        public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
         public float skinWidth { get; set; } = 0.08f;
         public bool detectCollisions { get; set; } = true;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         internal override void Segment(out Vector3 a, out Vector3 b, out float r)
         {
@@ -306,18 +297,8 @@ namespace UnityEngine
             Vector3 moved = PhysicsWorld.SlideMove(box, motion, Own, stepOffset, out CollisionFlags flags, null);
             transform.position += moved;
             box.center += moved;
-            collisionFlags = flags;
             isGrounded = (flags & CollisionFlags.Below) != 0 || PhysicsWorld.Blocked(box, Vector3.down, skinWidth + 0.05f, Own);
-            velocity = Time.deltaTime > 0f ? moved / Time.deltaTime : Vector3.zero;
             return flags;
-        }
-
-        /// <summary>Moves at a speed (units/s) along the ground; y is ignored and gravity pulls. Tells whether grounded.</summary>
-        public bool SimpleMove(Vector3 speed)
-        {
-            m_FallSpeed = (isGrounded ? 0f : m_FallSpeed) + Physics.gravity.y * Time.deltaTime;
-            Move(new Vector3(speed.x, m_FallSpeed, speed.z) * Time.deltaTime);
-            return isGrounded;
         }
     }
 }

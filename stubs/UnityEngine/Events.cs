@@ -31,11 +31,6 @@ namespace UnityEngine.Events
             if (d != null) m_Calls.Add(new Call { target = d.Target as Object, method = d });
         }
 
-        internal void Remove(Delegate d)
-        {
-            m_Calls.RemoveAll(c => c.method.Method == d.Method && ReferenceEquals((object)c.target ?? c.method.Target, d.Target));
-        }
-
         /// <summary>Calls each listener in order; one whose object is destroyed is skipped, as in Unity.</summary>
         internal void InvokeAll(Action<Delegate> call)
         {
@@ -54,7 +49,6 @@ namespace UnityEngine.Events
     {
         public UnityEvent() { }
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { InvokeAll(d => ((UnityAction)d)()); }
     }
 
@@ -63,7 +57,6 @@ namespace UnityEngine.Events
     {
         public UnityEvent() { }
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { InvokeAll(d => ((UnityAction<T0>)d)(arg0)); }
     }
 }

@@ -7,16 +7,9 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
 
-        public void Play() { isPlaying = true; isPaused = false; }
-        public void Stop() { isPlaying = false; isPaused = false; }
-
-        public void Pause()
-        {
-            isPaused = isPlaying || isPaused;
-            isPlaying = false;
-        }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public sealed class WindZone : Component

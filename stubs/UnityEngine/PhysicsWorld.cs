@@ -266,10 +266,10 @@ namespace UnityEngine
                         normal[i] = a.center[i] >= b.center[i] ? 1f : -1f;
                     }
                 Vector3 at = (lo + hi) * 0.5f;
-                points = new[] { new ContactPoint { m_This = p.A, m_Other = p.B, point = at, normal = normal } };
+                points = new[] { new ContactPoint { point = at, normal = normal } };
             }
             Send(p.A, c.BodyA, "OnCollision" + phase, new Collision { m_Collider = p.B, relativeVelocity = vb - va, contacts = points });
-            ContactPoint[] flipped = points.Select(x => new ContactPoint { m_This = p.B, m_Other = p.A, point = x.point, normal = -x.normal }).ToArray();
+            ContactPoint[] flipped = points.Select(x => new ContactPoint { point = x.point, normal = -x.normal }).ToArray();
             Send(p.B, c.BodyB, "OnCollision" + phase, new Collision { m_Collider = p.A, relativeVelocity = va - vb, contacts = flipped });
         }
 

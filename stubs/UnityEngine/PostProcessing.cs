@@ -8,24 +8,14 @@ namespace UnityEngine.Rendering.PostProcessing
     [Serializable]
     public class ParameterOverride<T>
     {
-        public bool overrideState;
         public T value;
-
-        public void Override(T x)
-        {
-            overrideState = true;
-            value = x;
-        }
-
-        public static implicit operator T(ParameterOverride<T> prop) { return prop.value; }
     }
 
     [Serializable] public sealed class BoolParameter : ParameterOverride<bool> { }
 
     public class PostProcessEffectSettings : ScriptableObject
     {
-        public bool active = true;
-        public BoolParameter enabled = new BoolParameter { overrideState = true, value = false };
+        public BoolParameter enabled = new BoolParameter { value = false };
     }
 
     public sealed class Bloom : PostProcessEffectSettings { }
@@ -68,9 +58,7 @@ namespace UnityEngine.Rendering.PostProcessing
         PostProcessProfile m_Profile;
 
         public PostProcessProfile sharedProfile;
-        public bool isGlobal;
         [Range(0f, 1f)] public float weight = 1f;
-        public float priority;
 
         public PostProcessProfile profile
         {

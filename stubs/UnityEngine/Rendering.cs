@@ -10,9 +10,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
         public static Camera main
@@ -58,14 +55,6 @@ namespace UnityEngine
 
         internal Material() { }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            foreach (var pair in source.m_Colors) m_Colors[pair.Key] = pair.Value;
-            mainTextureOffset = source.mainTextureOffset;
-        }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Vector2 mainTextureOffset { get; set; }
 
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
@@ -97,9 +86,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-
-        /// <summary>The filter's mesh; a new empty one when it has none, as in Unity.</summary>
-        public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
     }
 
     public class Renderer : Component
@@ -136,39 +122,26 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
     public class Texture : Object
     {
         internal Texture() { }
-
-        public int width { get; set; }
-        public int height { get; set; }
     }
 
     public class Texture2D : Texture
     {
         internal Texture2D() { }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public sealed class Sprite : Object
     {
         internal Sprite() { }
 
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+            return new Sprite { name = texture != null ? texture.name : "" };
         }
     }
 
@@ -185,7 +158,6 @@ namespace UnityEngine
         public LightType type { get; set; } = LightType.Point;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public Color color { get; set; } = Color.white;
         public float shadowStrength { get; set; } = 1f;
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -14,8 +13,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         /// <summary>The same object each time for a path and type: a blank placeholder for art, the shipped
         /// file as a TextAsset, else null (prefabs and other assets are not shipped).</summary>
@@ -63,45 +60,30 @@ namespace UnityEngine
     {
         byte[] m_Bytes;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-        public string text { get { return Decode(m_Bytes); } }
-
-        public override string ToString() { return text; }
-
-        /// <summary>Text from bytes, honouring a byte-order mark (UTF-8 otherwise).</summary>
-        internal static string Decode(byte[] bytes)
-        {
-            using (var reader = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true)) return reader.ReadToEnd();
-        }
     }
 
-    /// <summary>The obsolete downloader: a file:// URL is read from disk at once (isDone is true from the
+    /// <summary>The obsolete downloader: a file:// URL to a file on disk succeeds at once (isDone is true from the
     /// start); there is no network, so any other address fails with an error.</summary>
     [Obsolete("Use UnityWebRequest, a fully featured replacement which is more efficient and has additional features")]
     public class WWW
     {
         readonly string m_Path;
-        readonly byte[] m_Bytes = new byte[0];
 
         public WWW(string url)
         {
             if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) && Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
             {
                 m_Path = uri.LocalPath;
-                if (File.Exists(m_Path)) m_Bytes = File.ReadAllBytes(m_Path);
-                else error = "Cannot connect to destination host";
+                if (!File.Exists(m_Path)) error = "Cannot connect to destination host";
             }
             else error = "Unsupported protocol";
         }
 
         public bool isDone { get { return true; } }
         public string error { get; }
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-        public string text { get { return TextAsset.Decode(m_Bytes); } }
 
         /// <summary>A blank clip named after the file; null when the download failed.</summary>
         public AudioClip GetAudioClip(bool threeD, bool stream)

@@ -36,12 +36,6 @@ namespace UnityEngine
             set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
         }
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-
         static Vector3 Change(Vector3 v, ForceMode mode, float mass)
         {
             float dt = Time.fixedDeltaTime;
@@ -57,14 +51,6 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (!isKinematic) velocity += Change(force, mode, mass);
-        }
-
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-
-        /// <summary>Torque changes the angular velocity as if the body's inertia were its mass about every axis.</summary>
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (!isKinematic) angularVelocity += Change(torque, mode, mass);
         }
 
         /// <summary>A push away from the explosion (lowered by upwardsModifier), falling off linearly to nothing at

@@ -6,9 +6,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
-
-        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
     }
 
     public static class Screen
@@ -18,7 +15,7 @@ namespace UnityEngine
             Mode(1280, 720), Mode(1366, 768), Mode(1600, 900), Mode(1920, 1080)
         };
 
-        static Resolution Mode(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
+        static Resolution Mode(int w, int h) { return new Resolution { width = w, height = h }; }
 
         public static int width { get; private set; }
         public static int height { get; private set; }
@@ -26,9 +23,6 @@ namespace UnityEngine
 
         /// <summary>The display's modes, smallest first, as Unity lists them.</summary>
         public static Resolution[] resolutions { get { return (Resolution[])s_Modes.Clone(); } }
-
-        /// <summary>The desktop's mode (the largest one).</summary>
-        public static Resolution currentResolution { get { return s_Modes[s_Modes.Length - 1]; } }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -53,9 +47,6 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        static readonly string[] s_Names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        static int s_Level;
-
         public static int vSyncCount { get; set; }
         public static float lodBias { get; set; }
         public static AnisotropicFiltering anisotropicFiltering { get; set; }
@@ -63,16 +54,12 @@ namespace UnityEngine
         public static ShadowResolution shadowResolution { get; set; }
         public static int masterTextureLimit { get; set; }
 
-        public static int GetQualityLevel() { return s_Level; }
-
-        /// <summary>Picks one of the levels (clamped to them); the values above stay as they were set.</summary>
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { s_Level = Mathf.Clamp(index, 0, s_Names.Length - 1); }
+        /// <summary>The level is not kept (nothing in the game reads it back); the values above stay as they were set.</summary>
+        public static void SetQualityLevel(int index) { }
 
         /// <summary>The defaults of Unity's "Ultra" level.</summary>
         internal static void ResetStatics()
         {
-            s_Level = s_Names.Length - 1;
             vSyncCount = 1;
             lodBias = 2f;
             anisotropicFiltering = AnisotropicFiltering.ForceEnable;

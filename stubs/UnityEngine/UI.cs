@@ -79,9 +79,6 @@ namespace UnityEngine.UI
         /// <summary>Interactable, and no enabled CanvasGroup above it (up to one that ignores its parents) forbids it.</summary>
         public virtual bool IsInteractable() { return m_Interactable && CanvasGroup.Allows(transform, g => g.interactable); }
 
-        /// <summary>No EventSystem selection is kept here: nothing in the game reads it back.</summary>
-        public virtual void Select() { }
-
         /// <summary>Whether a player's click gets through: interactable, and no CanvasGroup above blocks raycasts.</summary>
         internal bool Reachable() { return isActiveAndEnabled && IsInteractable() && CanvasGroup.Allows(transform, g => g.blocksRaycasts); }
     }
@@ -138,22 +135,19 @@ namespace UnityEngine.UI
 
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
 
-        /// <summary>Clamped to minValue..maxValue (rounded with wholeNumbers); a change fires onValueChanged.</summary>
-        public float value { get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; } set { Set(value); } }
+        /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
+        public float value { get { return m_Value; } set { Set(value); } }
 
         void Set(float input)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             m_OnValueChanged.Invoke(v);
@@ -165,22 +159,16 @@ namespace UnityEngine.UI
         [Serializable]
         public class OptionData
         {
-            public string text;
             public OptionData() { }
-            public OptionData(string text) { this.text = text; }
+            public OptionData(string text) { }
         }
-
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
-        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-        /// <summary>As in Unity: ignored while there are no options, else clamped to them; a change fires onValueChanged.</summary>
+        /// <summary>As in Unity: ignored while there are no options, else clamped to them.</summary>
         public int value
         {
             get { return m_Value; }
@@ -188,7 +176,6 @@ namespace UnityEngine.UI
             {
                 if (value == m_Value || m_Options.Count == 0) return;
                 m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
-                m_OnValueChanged.Invoke(m_Value);
             }
         }
 
@@ -198,26 +185,9 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
         [SerializeField] string m_Text = "";
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-
-        /// <summary>Setting a different text fires onValueChanged.</summary>
-        public string text
-        {
-            get { return m_Text; }
-            set
-            {
-                value = value ?? "";
-                if (m_Text == value) return;
-                m_Text = value;
-                m_OnValueChanged.Invoke(value);
-            }
-        }
+        public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
     }
 
     public class CanvasScaler : MonoBehaviour
