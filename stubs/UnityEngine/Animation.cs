@@ -68,10 +68,9 @@ namespace UnityEngine
         internal bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever; } }
     }
 
-    public sealed class Animation : Behaviour, IEngineTick
+    public sealed class Animation : Behaviour, IEngineTick, IEngineActivation
     {
         readonly List<AnimationState> m_States = new List<AnimationState>();
-        bool m_Ticked;
 
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
@@ -132,16 +131,16 @@ namespace UnityEngine
             s.time = 0f;
         }
 
-        /// <summary>As Unity, the default clip starts when the object turns active (or on its first frame).</summary>
-        internal void AutoPlay()
+        /// <summary>As Unity, the default clip starts when the component becomes active.</summary>
+        void IEngineActivation.OnEngineActivated()
         {
-            m_Ticked = true;
             if (playAutomatically && !isPlaying) Play();
         }
 
+        void IEngineActivation.OnEngineDeactivated() { Stop(); }
+
         void IEngineTick.EngineTick()
         {
-            if (!m_Ticked) AutoPlay();
             foreach (AnimationState s in m_States)
             {
                 if (!s.enabled || s.m_StartFrame == Time.frameCount) continue;

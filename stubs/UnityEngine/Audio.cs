@@ -22,11 +22,11 @@ namespace UnityEngine
 
     /// <summary>Plays for its clip's length (a blank clip for one frame; a looping one until stopped); playOnAwake
     /// plays when the source becomes active; disabling it stops it, as in Unity. Audio runs in unscaled time.</summary>
-    public sealed class AudioSource : Behaviour, IEngineTick
+    public sealed class AudioSource : Behaviour, IEngineTick, IEngineActivation
     {
         bool m_Playing, m_Paused;
         float m_Time, m_OneShotLeft = -1f;
-        int m_PlayFrame = -1, m_SeenFrame = -2;
+        int m_PlayFrame = -1;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -39,26 +39,14 @@ namespace UnityEngine
         public float maxDistance { get; set; } = 500f;
         public bool playOnAwake { get; set; } = true;
 
-        public bool isPlaying
+        public bool isPlaying { get { return isActiveAndEnabled && !m_Paused && (m_Playing || m_OneShotLeft >= 0f); } }
+
+        void IEngineActivation.OnEngineActivated()
         {
-            get
-            {
-                Sync();
-                return isActiveAndEnabled && !m_Paused && (m_Playing || m_OneShotLeft >= 0f);
-            }
+            if (playOnAwake && clip != null) Play();
         }
 
-        /// <summary>Notices that the source was (re)activated since it was last seen: what played before was
-        /// stopped by the deactivation, and playOnAwake plays the clip now.</summary>
-        void Sync()
-        {
-            if (!isActiveAndEnabled) return;
-            int frame = Time.frameCount;
-            if (m_SeenFrame >= frame - 1) { m_SeenFrame = frame; return; }
-            if (m_PlayFrame <= m_SeenFrame) Halt();
-            m_SeenFrame = frame;
-            if (playOnAwake && clip != null && !m_Playing) Play();
-        }
+        void IEngineActivation.OnEngineDeactivated() { Halt(); }
 
         void Halt()
         {
@@ -74,7 +62,6 @@ namespace UnityEngine
                 Debug.LogWarning("Can not play a disabled audio source");
                 return;
             }
-            Sync();
             if (clip == null) return;
             m_Playing = true;
             m_Paused = false;
@@ -87,7 +74,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null || !isActiveAndEnabled) return;
-            Sync();
             m_OneShotLeft = Mathf.Max(m_OneShotLeft, clip.length);
             m_PlayFrame = Time.frameCount;
         }
@@ -98,7 +84,6 @@ namespace UnityEngine
 
         void IEngineTick.EngineTick()
         {
-            Sync();
             if (m_Paused || Time.frameCount == m_PlayFrame) return;
             float dt = Time.unscaledDeltaTime * Mathf.Abs(pitch);
             if (m_OneShotLeft >= 0f && (m_OneShotLeft -= dt) < 0f) m_OneShotLeft = -1f;

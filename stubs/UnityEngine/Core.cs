@@ -23,7 +23,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
-        internal static bool InFixedStep;
 
         public static float timeScale
         {
@@ -41,7 +40,6 @@ namespace UnityEngine
             frameCount = 0;
             fixedDeltaTime = 0.02f;
             s_TimeScale = 1f;
-            InFixedStep = false;
         }
     }
 

@@ -277,6 +277,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_GameObject;
+        internal bool m_EngineActive;
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }

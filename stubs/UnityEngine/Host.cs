@@ -18,6 +18,15 @@ namespace UnityEngine
         void EngineTick();
     }
 
+    /// <summary>An engine component told when it becomes active and enabled, and when it stops being so
+    /// (Unity's OnEnable/OnDisable of its own components: an Animation's automatic play, an AudioSource's
+    /// playOnAwake).</summary>
+    internal interface IEngineActivation
+    {
+        void OnEngineActivated();
+        void OnEngineDeactivated();
+    }
+
     internal interface IClickable
     {
         /// <summary>Clicks it; false where Unity would not (not interactable).</summary>
@@ -142,11 +151,9 @@ namespace UnityStandIn
                 Time.fixedTime += Time.fixedDeltaTime;
                 float frameDelta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.InFixedStep = true;
                 World.Broadcast("FixedUpdate");
                 PhysicsWorld.FixedStep();
                 Coroutines.Resume(Coroutines.Phase.Fixed);
-                Time.InFixedStep = false;
                 Time.deltaTime = frameDelta;
             }
             PhysicsWorld.MouseEvents();

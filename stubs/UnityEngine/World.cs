@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
-        static readonly List<MonoBehaviour> s_PendingAwake = new List<MonoBehaviour>();
+        static readonly List<Component> s_PendingAwake = new List<Component>();
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         static int s_DeferDepth;
 
@@ -67,23 +67,33 @@ namespace UnityEngine
             if (--s_DeferDepth > 0) return;
             while (s_PendingAwake.Count > 0)
             {
-                MonoBehaviour[] pending = s_PendingAwake.ToArray();
+                Component[] pending = s_PendingAwake.ToArray();
                 s_PendingAwake.Clear();
-                foreach (MonoBehaviour mb in pending)
-                    if (!mb.m_Destroyed && mb.gameObject.activeInHierarchy) Activate(mb);
+                foreach (Component c in pending)
+                    if (!c.m_Destroyed && c.gameObject.activeInHierarchy) Activate(c);
             }
         }
 
         internal static void OnComponentAdded(Component c)
         {
-            if (!(c is MonoBehaviour mb)) return;
-            s_Behaviours.Add(mb);
-            if (s_DeferDepth > 0) s_PendingAwake.Add(mb);
-            else if (mb.gameObject.activeInHierarchy) Activate(mb);
+            if (c is MonoBehaviour mb) s_Behaviours.Add(mb);
+            else if (!(c is IEngineActivation)) return;
+            if (s_DeferDepth > 0) s_PendingAwake.Add(c);
+            else if (c.gameObject.activeInHierarchy) Activate(c);
         }
 
-        static void Activate(MonoBehaviour mb)
+        /// <summary>Awake and OnEnable for a script; for an engine component, its activation.</summary>
+        static void Activate(Component c)
         {
+            if (!(c is MonoBehaviour mb))
+            {
+                if (c is IEngineActivation a && !c.m_EngineActive && (!(c is Behaviour b) || b.enabled))
+                {
+                    c.m_EngineActive = true;
+                    a.OnEngineActivated();
+                }
+                return;
+            }
             if (!mb.m_Awoken)
             {
                 mb.m_Awoken = true;
@@ -98,8 +108,17 @@ namespace UnityEngine
             }
         }
 
-        static void Deactivate(MonoBehaviour mb)
+        static void Deactivate(Component c)
         {
+            if (!(c is MonoBehaviour mb))
+            {
+                if (c is IEngineActivation a && c.m_EngineActive)
+                {
+                    c.m_EngineActive = false;
+                    a.OnEngineDeactivated();
+                }
+                return;
+            }
             if (!mb.m_OnEnableCalled) return;
             mb.m_OnEnableCalled = false;
             Call(mb, "OnDisable");
@@ -107,12 +126,12 @@ namespace UnityEngine
 
         internal static void OnEnabledChanged(Behaviour b)
         {
-            if (!(b is MonoBehaviour mb) || mb.m_Destroyed) return;
-            if (mb.enabled)
+            if (b.m_Destroyed) return;
+            if (b.enabled)
             {
-                if (mb.gameObject.activeInHierarchy && s_DeferDepth == 0) Activate(mb);
+                if (b.gameObject.activeInHierarchy && s_DeferDepth == 0) Activate(b);
             }
-            else Deactivate(mb);
+            else Deactivate(b);
         }
 
         internal static void SetActive(GameObject go, bool value)
@@ -134,22 +153,21 @@ namespace UnityEngine
                 {
                     foreach (GameObject g in all)
                         foreach (Component c in g.ComponentsList)
-                            if (c is MonoBehaviour mb && !s_PendingAwake.Contains(mb)) s_PendingAwake.Add(mb);
+                            if ((c is MonoBehaviour || c is IEngineActivation) && !s_PendingAwake.Contains(c)) s_PendingAwake.Add(c);
                     return;
                 }
                 foreach (GameObject g in all)
                     foreach (Component c in g.ComponentsList.ToArray())
-                        if (c is MonoBehaviour mb && !mb.m_Destroyed && g.activeInHierarchy) Activate(mb);
-                        else if (c is Animation an && an.enabled && g.activeInHierarchy) an.AutoPlay();
+                        if (!c.m_Destroyed && g.activeInHierarchy) Activate(c);
             }
             else
             {
                 foreach (GameObject g in all)
                     foreach (Component c in g.ComponentsList.ToArray())
-                        if (c is MonoBehaviour mb && !mb.m_Destroyed)
+                        if (!c.m_Destroyed)
                         {
-                            Deactivate(mb);
-                            Coroutines.Stop(mb, x => true);
+                            Deactivate(c);
+                            if (c is MonoBehaviour mb) Coroutines.Stop(mb, x => true);
                         }
             }
         }
@@ -293,7 +311,7 @@ namespace UnityEngine
                 List<GameObject> all = go.SelfAndDescendants().ToList();
                 foreach (GameObject g in all)
                     foreach (Component c in g.ComponentsList.ToArray())
-                        if (c is MonoBehaviour mb) Deactivate(mb);
+                        Deactivate(c);
                 foreach (GameObject g in all)
                     foreach (Component c in g.ComponentsList.ToArray())
                         if (c is MonoBehaviour mb && mb.m_Awoken) Call(mb, "OnDestroy");
@@ -310,11 +328,8 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb)
-                {
-                    Deactivate(mb);
-                    if (mb.m_Awoken) Call(mb, "OnDestroy");
-                }
+                Deactivate(c);
+                if (c is MonoBehaviour mb && mb.m_Awoken) Call(mb, "OnDestroy");
                 c.gameObject.ComponentsList.Remove(c);
                 Kill(c);
             }
