@@ -50,9 +50,17 @@ public class Arrow_Pickpocket : MonoBehaviour
 
     void OnTriggerStay(Collider other)
     {
+        if (other == PM.bar_collider)
+        {
+            SetIsOnBar(true);
+        }
     }
 
     void OnTriggerExit(Collider other)
     {
+        if (other == PM.bar_collider)
+        {
+            SetIsOnBar(false);
+        }
     }
 }

@@ -105,6 +105,7 @@ public class Shop_Manager : MonoBehaviour
                 if (PS.currentWeight + button_script_save.assigned_itemID.item_weight <= PS.maxWeight)
                 {
                     button_script_save.assigned_itemID.item_amount += 1;
+                    PS.currentWeight += button_script_save.assigned_itemID.item_weight;
                     // The story advances only if the current story step's description matches the
                     // button's story_name.
                     if (button_script_save.advance_story_on_buy == true)

@@ -24,7 +24,20 @@ public class LockpickingTests : EngineTest
         master.OnUnlock.AddListener(sounds.UnlockDoors);
         master.OnUnlock.AddListener(rig.PS.LockpickDisable);
         master.OnCancel.AddListener(rig.PS.LockpickDisable);
+        // The pick turns to the mouse, under a holder turned -90 on x, 1 m in front of the minigame camera.
+        Transform holder = new GameObject("PickHolder").transform;
+        holder.SetPositionAndRotation(Vector3.forward, Quaternion.Euler(-90f, 0f, 0f));
+        master.Lockpick.transform.SetParent(holder, false);
+        sounds.wrench_rotation = master.Lockpick.AddComponent<Lockpick_Rotation>();
+        sounds.wrench_rotation.minigameCam = new GameObject("LockpickCam").AddComponent<Camera>();
         return rig;
+    }
+
+    /// <summary>The mouse where the pick points at this place (0..1) along the lock.</summary>
+    void Aim(float pos)
+    {
+        float a = (170f - 180f * pos) * Mathf.Deg2Rad;
+        Engine.SetMousePosition(master.LPSounds.wrench_rotation.minigameCam.WorldToScreenPoint(new Vector3(Mathf.Cos(a), Mathf.Sin(a), 1f)));
     }
 
     [Fact]
@@ -36,7 +49,7 @@ public class LockpickingTests : EngineTest
         Assert.False(rig.PMB.enabled);
 
         var range = master.GetComponent<GalmeNixLockpickable>().CurrentRange;
-        master.Lockpick.transform.localEulerAngles = new Vector3(0f, (range.Min + range.Max) * 90f - 90f, 0f);
+        Aim((range.Min + range.Max) / 2f);
         Engine.SetMouseButton(1, true);
         Engine.Run(1.6f);
         Assert.False(lockObj.CompareTag("Door"));
@@ -62,7 +75,7 @@ public class LockpickingTests : EngineTest
         Heist.Press(KeyCode.E);
 
         var range = master.GetComponent<GalmeNixLockpickable>().CurrentRange;
-        master.Lockpick.transform.localEulerAngles = new Vector3(0f, range.Min > 0.45f ? -90f : 90f, 0f);
+        Aim(range.Min > 0.45f ? 0f : 1f);
         Engine.SetMouseButton(1, true);
         Engine.Run(0.1f);
         Assert.Equal(88f, master.blt_health);

@@ -157,7 +157,15 @@ public class LootTests : EngineTest
             Pickpocket_Manager pm = GameObject.Find("Pickpocket").GetComponent<Pickpocket_Manager>();
             pm.name = "PICKPOCKET";
             pm.enabled = true;
-            Wiring.Wire(pm);
+            Wiring.Wire(pm, "bar_collider");
+            // The bar's trigger and the arrow's body, on the minigame's images.
+            pm.bar_collider = pm.bar_image.gameObject.AddComponent<BoxCollider>();
+            pm.bar_collider.isTrigger = true;
+            Arrow_Pickpocket arrow = pm.arrow_image.gameObject.AddComponent<Arrow_Pickpocket>();
+            arrow.gameObject.AddComponent<CanvasGroup>();
+            arrow.gameObject.AddComponent<BoxCollider>().size = new Vector3(4f, 25f, 10f);
+            arrow.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            arrow.PM = pm;
             r.PS.SpotNPCMask = ~0;
             HandsRig.Police(r);
             t = HandsRig.Resident("Bob", new Vector3(0f, 1f, 2f)).gameObject.AddComponent<Pickpocket_Object>();
@@ -180,13 +188,14 @@ public class LootTests : EngineTest
         Assert.True(pm.isOn);
         Assert.Equal(2.1f, rig.PMB.moveSpeed);
 
-        Arrow_Pickpocket arrow = new GameObject("Arrow").AddComponent<Arrow_Pickpocket>();
-        arrow.gameObject.AddComponent<CanvasGroup>();
-        arrow.gameObject.AddComponent<Image>();
-        arrow.PM = pm;
-        arrow.SetIsOnBar(true);
-        Engine.SetMouseButton(0, true);
-        Engine.RunUntil(() => !pm.isOn, 8f);
+        Engine.Run(1.5f);
+        Assert.False(pm.is_on_bar);
+        // LMB pushes the arrow right, letting go lets it fall back: keep it on the sweeping bar.
+        for (int i = 0; i < 600 && pm.isOn; i++)
+        {
+            Engine.SetMouseButton(0, pm.arrow_image.transform.position.x < pm.bar_image.transform.position.x);
+            Engine.Step();
+        }
         Engine.SetMouseButton(0, false);
         Assert.Equal(1, wallet.item_amount);
         Assert.Equal(1f, rig.PS.currentWeight);

@@ -144,14 +144,17 @@ public class ShopTests : EngineTest
         Assert.Equal(70, rig.PS.moneyAm);
         Assert.Equal("70$", shop.current_money_txt.text);
         Assert.Equal(1, story.story);
+        Assert.Equal(4f, rig.PS.currentWeight);
 
         rig.PS.moneyAm = 40;
         shop.Buy_Item();
         rig.PS.moneyAm = 1000;
-        rig.PS.maxWeight = 3f;
+        rig.PS.maxWeight = 10f;
         shop.Buy_Item();
-        Assert.Equal(1, pick.item_amount);
-        Assert.Equal(1000, rig.PS.moneyAm);
+        shop.Buy_Item();
+        Assert.Equal(2, pick.item_amount);
+        Assert.Equal(8f, rig.PS.currentWeight);
+        Assert.Equal(950, rig.PS.moneyAm);
     }
 
     [Fact]

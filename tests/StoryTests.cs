@@ -9,7 +9,7 @@ public class StoryTests : EngineTest
 {
     [Theory]
     [InlineData(KeyCode.Space, 0)]
-    [InlineData(KeyCode.Backspace, 0)]
+    [InlineData(KeyCode.R, 0)]
     [InlineData(KeyCode.None, 1)]
     public void AStoryStepRingsThePhone(KeyCode key, int calledBefore)
     {

@@ -86,7 +86,7 @@ namespace Rewired
             { "change_view", K(KeyCode.C) },
             { "change_song", K(KeyCode.N) },
             { "activate_drone", K(KeyCode.B) },
-            { "cancel_phone", K(KeyCode.Backspace) },
+            { "cancel_phone", K(KeyCode.R) },
             { "open_tutorial", K(KeyCode.T) },
             { "peaking", K(KeyCode.Z, KeyCode.X) },
             { "left_right", K(KeyCode.D, KeyCode.A) },

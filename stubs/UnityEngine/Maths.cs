@@ -368,9 +368,10 @@ namespace UnityEngine
                 {
                     float m01 = 2f * (q.x * q.y - q.w * q.z);
                     float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-                    ey = 0f;
-                    ez = Mathf.Atan2(-m01, m00);
-                    if (sx < 0f) ez = -ez;
+                    // Gimbal lock: Unity puts the whole remaining turn into y.
+                    ey = Mathf.Atan2(m01, m00);
+                    if (sx < 0f) ey = -ey;
+                    ez = 0f;
                 }
                 return new Vector3(WrapDegrees(ex * Mathf.Rad2Deg), WrapDegrees(ey * Mathf.Rad2Deg), WrapDegrees(ez * Mathf.Rad2Deg));
             }

@@ -260,7 +260,12 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get; set; }
+        /// <summary>The local position's x and y (anchors at the parent's pivot, as the game's UI sets them).</summary>
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
         public Vector2 sizeDelta { get; set; }
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get; set; }
@@ -271,7 +276,7 @@ namespace UnityEngine
 
         internal void CopyFrom(RectTransform o)
         {
-            anchoredPosition = o.anchoredPosition; sizeDelta = o.sizeDelta;
+            sizeDelta = o.sizeDelta;
             pivot = o.pivot; offsetMin = o.offsetMin; offsetMax = o.offsetMax;
         }
     }
