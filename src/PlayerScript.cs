@@ -2779,17 +2779,6 @@ public class PlayerScript : MonoBehaviour
             R_Hand.CrossFade("phone_idle_Rhand", 0.3f);
             L_Hand.CrossFade("Lhand_none", 0.3f);
         }
-        // Invisible mode zeroes every detection input each frame. It sits after the hiding block,
-        // so the next frame's hiding block resets detectDistance and addConcernNPC before this
-        // zeroes them again. Readers running later in the same frame always see zero.
-        if (isInvisible)
-        {
-            MakeNoise = 0;
-            isHitByLight = false;
-            isSeenByNPC = false;
-            detectDistance = 0;
-            addConcernNPC = 0;
-        }
         // The re-arm timer only advances while the player is not acting illegally. It is reset
         // when the alert plays, not when illegality resumes, so it carries over across short
         // illegal moments.
@@ -2889,6 +2878,17 @@ public class PlayerScript : MonoBehaviour
                 detectDistance = 10f;
                 addConcernNPC = 15f;
             }
+        }
+        // Invisible mode zeroes every detection input each frame. It sits after the hiding block,
+        // so the next frame's hiding block resets detectDistance and addConcernNPC before this
+        // zeroes them again. Readers running later in the same frame always see zero.
+        if (isInvisible)
+        {
+            MakeNoise = 0;
+            isHitByLight = false;
+            isSeenByNPC = false;
+            detectDistance = 0;
+            addConcernNPC = 0;
         }
         if (noiseIndicator.fillAmount > 1f)
         {
@@ -3074,10 +3074,17 @@ public class PlayerScript : MonoBehaviour
         }
         if (currentItem == 3)
         {
+            RaycastHit deviceHit;
+            bool aimed = Physics.Raycast(cam.transform.position, cam.transform.TransformDirection(Vector3.forward), out deviceHit, 2.25f, mask);
             if (rewiredPlayer.GetButtonDown("use_item") && Time.timeScale > 0f && PCB.enabled)
             {
                 TapPDA.Play();
+                if (aimed && ((bool)deviceHit.transform.GetComponent<SecurityCamera>() || (bool)deviceHit.transform.GetComponent<ElectricLock>()))
+                {
+                    DeviceSignalPDA(deviceHit.transform.name, deviceHit.transform.gameObject, deviceHit.distance);
+                }
             }
+            lookingAtDevice = aimed && deviceHit.transform.gameObject == DeviceHack;
 
             if (foundSignal)
             {

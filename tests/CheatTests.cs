@@ -59,7 +59,7 @@ public class CheatTests : EngineTest
         rig.PS.MakeNoise = 2f;
         rig.PS.isSeenByNPC = true;
         Engine.Step();
-        Assert.Equal((0f, false), (rig.PS.MakeNoise, rig.PS.isSeenByNPC));
+        Assert.Equal((0f, false, 0f, 0f), (rig.PS.MakeNoise, rig.PS.isSeenByNPC, rig.PS.detectDistance, rig.PS.addConcernNPC));
 
         rig.PS.InvisibleOnOff();
         Assert.Equal((false, "Tryb niewidzialności <color=red>(Wył.)</color>"), (rig.PS.isInvisible, rig.PS.invisibleButtonTxt.text));

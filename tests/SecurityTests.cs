@@ -258,12 +258,12 @@ public class SecurityTests : EngineTest
 
     SecurityCamera device;
 
-    /// <summary>The PDA hijack game running against a camera: letters scroll left along four rows to the carrot.</summary>
+    /// <summary>The PDA hijack game, opened by holding LMB at a camera: letters scroll left along four rows to the carrot.</summary>
     Rig Pda()
     {
         Rig rig = Heist.Player(r =>
         {
-            device = Heist.Camera(new Vector3(5f, 3f, 5f));
+            device = Heist.Camera(Heist.Front);
             r.PS.HackingObjects = Rig.Objects(4, "PDAView");
             Transform screen = new GameObject("PDAScreen").transform;
             screen.position = Vector3.up * 500f;
@@ -283,10 +283,13 @@ public class SecurityTests : EngineTest
             r.PS.SpawnL.Parent = screen;
             r.PS.SpawnL.letter_S = new[] { Letter(r, false), Letter(r, true) };
             Wiring.Wire(r.PS.SpawnL);
-            foreach (GameObject view in r.PS.HackingObjects) view.SetActive(view == r.PS.HackingObjects[0]);
         });
-        rig.PS.DeviceSignalPDA("Camera", device.gameObject, 3f);
-        rig.PS.PDAEnable();
+        rig.PS.SelectPDA();
+        Engine.Run(0.5f);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        Assert.True(Engine.RunUntil(() => rig.PS.isHacking, 2f));
+        Engine.SetKey(KeyCode.Mouse0, false);
+        Engine.Step();
         Heist.Press(KeyCode.Mouse0);
         Assert.True(rig.PS.HackingObjects[1].activeSelf && rig.PS.playingGame);
         return rig;
