@@ -581,6 +581,7 @@ public class GameManager : MonoBehaviour
             EnviroLight.SetActive(false);
 
             SceneManager.LoadScene("GalleryIntro", LoadSceneMode.Additive);
+            StartCoroutine(ContinueButtonActivate());
 
             PS.canUseDoorsSlowly = false;
 
@@ -621,6 +622,7 @@ public class GameManager : MonoBehaviour
         if (currentLoc == 1)
         {
             SceneManager.LoadScene("Verwood", LoadSceneMode.Additive);
+            StartCoroutine(ContinueButtonActivate());
 
             // A saved X of exactly zero means no saved position, so the default Verwood spawns are
             // used.
@@ -655,6 +657,7 @@ public class GameManager : MonoBehaviour
         if (currentLoc == 3)
         {
             SceneManager.LoadScene("DisassemblyCar", LoadSceneMode.Additive);
+            StartCoroutine(ContinueButtonActivate());
 
             Player.transform.position = SpawnGaragePlayer.transform.position;
             Player.transform.rotation = SpawnGaragePlayer.transform.rotation;

@@ -70,6 +70,16 @@ public class PlayerCameraBehavior : MonoBehaviour
         }
         if (allowRotation)
         {
+            // A turn that another script gave the player, or a tilt it gave the camera, since the last write
+            // becomes the new base.
+            if (Mathf.Abs(Angle(transform.localEulerAngles.y - yaw)) > 0.01f)
+            {
+                yaw = targetYaw = Angle(transform.localEulerAngles.y);
+            }
+            if (cameraTransform != null && Mathf.Abs(Angle(cameraTransform.localEulerAngles.x - pitch)) > 0.01f)
+            {
+                pitch = targetPitch = Angle(cameraTransform.localEulerAngles.x);
+            }
             float my = Input.GetAxis("Mouse Y") * mouseSensitivity;
             targetYaw += Input.GetAxis("Mouse X") * mouseSensitivity;
             targetPitch = Mathf.Clamp(targetPitch + (invertPref == 1 ? my : -my), -pitchLimit, pitchLimit);

@@ -22,6 +22,8 @@ public class SessionTests : EngineTest
             r.GM.SpawnPawnShopPlayer.position = new Vector3(3f, 1f, 0f);
             r.GM.SpawnVerwoodPlayer.position = new Vector3(4f, 1f, 0f);
             r.GM.SpawnGaragePlayer.position = new Vector3(5f, 1f, 0f);
+            r.GM.pressEtoContinue.SetActive(false);
+            foreach (Transform t in new[] { r.GM.SpawnHideoutPlayer, r.GM.SpawnPawnShopPlayer, r.GM.SpawnVerwoodPlayer, r.GM.SpawnGaragePlayer }) t.Rotate(0f, 180f, 0f);
         });
         Engine.Step();
         Assert.Equal(x, rig.PS.transform.position.x);
@@ -30,13 +32,16 @@ public class SessionTests : EngineTest
         Engine.Step(60);
         Assert.True(AudioListener.volume < 0.05f);
         for (int i = 0; i < 3; i++) Assert.Equal(i == light, rig.GM.LightObjects[i].activeSelf);
-        if (loc == 1 || loc == 3 || loc == -1) rig.GM.pressEtoContinue.SetActive(true);
         Assert.True(rig.GM.pressEtoContinue.activeSelf);
         Engine.Tap(KeyCode.E);
         Engine.Run(1f);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(rig.PMB.enabled && rig.PCB.enabled);
         Assert.True(AudioListener.volume > 0.9f);
+        Engine.SetKey(KeyCode.W, true);
+        Engine.Run(1f);
+        Assert.Equal(x == 0f ? 0f : 180f, rig.PS.transform.eulerAngles.y, 1);
+        Assert.True((x == 0f ? 1f : -1f) * rig.PS.transform.position.z > 1f);
     }
 
     static Rig Travel(int loc, System.Action<Rig> setup = null)
