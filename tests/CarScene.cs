@@ -30,6 +30,7 @@ public class CarScene
             GameObject car = new GameObject("Car");
             car.transform.position = new Vector3(0f, 0f, 3f);
             car.AddComponent<Rigidbody>().isKinematic = true;
+            car.AddComponent<EVP.VehicleController>();
             BoxCollider body = car.AddComponent<BoxCollider>();
             body.size = new Vector3(2f, 1.4f, 4f);
             body.center = new Vector3(0f, 0.7f, 0f);

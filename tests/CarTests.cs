@@ -19,12 +19,13 @@ public class CarTests : EngineTest
             crash.repairAnim.gameObject.AddComponent<UnityEngine.UI.Text>();
             GameObject van = new GameObject("Van", typeof(BoxCollider));
             van.tag = "AICar";
-            van.transform.position = new Vector3(0f, 0.7f, 8.5f);
+            van.transform.position = new Vector3(0f, 0.7f, 24f);
         });
         Engine.Run(0.5f);
         CarScene.Interact();
         Assert.Same(s.Car, s.PS.current_vehicle);
         Assert.True(s.PS.is_in_vehicle && !s.PS.PMB.canMove);
+        Assert.DoesNotContain(s.PS.GetComponents<Collider>(), c => c.enabled);
         Engine.Run(1f);
         CarScene.Interact();
         s.R.GM.car_lights_on = true;
@@ -32,12 +33,14 @@ public class CarTests : EngineTest
         Assert.True(s.Car.engine_running && s.Car.main_light_object.activeSelf);
         Assert.Same(s.Car.sit_transform, s.PS.transform.parent);
 
-        s.Car.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 12f);
+        Engine.SetKey(KeyCode.W, true);
+        Assert.True(Engine.RunUntil(() => s.R.GM.carDamagesValue > 0, 5f));
+        Engine.SetKey(KeyCode.W, false);
         Engine.Run(1f);
-        Assert.InRange(s.R.GM.carDamagesValue, 61, 120);
+        Assert.InRange(s.R.GM.carDamagesValue, 101, 150);
         Assert.Equal("-" + s.R.GM.carDamagesValue + "$", s.R.GM.carDamagesTxt.text);
         Assert.Contains(s.PS.warningSpawner.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "repair_cost: " + s.R.GM.carDamagesValue + "$");
-        Assert.InRange(s.PS.moneyAm, -24, -22);
+        Assert.InRange(s.PS.moneyAm, -30, -20);
         Assert.Equal(-s.PS.moneyAm, s.R.GM.repairCosts);
 
         CarScene.Interact();
@@ -45,6 +48,7 @@ public class CarTests : EngineTest
         Assert.False(s.PS.is_in_vehicle || s.Car.engine_running);
         Assert.Null(s.PS.transform.parent);
         Assert.True(s.PS.PMB.canMove && s.R.PCB.allowRotation);
+        Assert.All(s.PS.GetComponents<Collider>(), c => Assert.True(c.enabled));
     }
 
     [Fact]

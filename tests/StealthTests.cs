@@ -85,6 +85,7 @@ public class StealthTests : EngineTest
         Assert.True(rig.PS.isHiding);
         Assert.True(rig.PS.HidingInfo.activeSelf);
         Assert.Equal(radius, rig.PS.GetComponent<CapsuleCollider>().radius);
+        Assert.Equal(0.5f, rig.PS.CC.radius);
         Assert.Equal(detect, rig.PS.detectDistance);
         Assert.Equal(concern, rig.PS.addConcernNPC);
         Assert.False(rig.PMB.enabled);

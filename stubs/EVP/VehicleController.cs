@@ -1,9 +1,27 @@
-// Stand-in for Edy's Vehicle Physics' VehicleController: the game only fetches the component.
+// Stand-in for Edy's Vehicle Physics' VehicleController: the car's drive. While the car's Rigidbody is not
+// kinematic (starting the engine clears that), the Vertical axis speeds it up or down along its forward, to
+// maxSpeedForward (maxSpeedReverse backwards; with no throttle it slows to a stop), and the Horizontal axis turns
+// it as it rolls; the ground's friction, as the engine stand-in applies it, takes its share of the push.
 using UnityEngine;
 
 namespace EVP
 {
     public class VehicleController : MonoBehaviour
     {
+        /// <summary>Top speeds (m/s), the push that changes the speed (m/s²) and the turn at full lock (degrees/s from 5 m/s).</summary>
+        public float maxSpeedForward = 27.78f;
+        public float maxSpeedReverse = 12f;
+        public float acceleration = 10f;
+        public float steerSpeed = 60f;
+
+        void FixedUpdate()
+        {
+            Rigidbody rb = GetComponent<Rigidbody>();
+            if (rb.isKinematic) return;
+            float throttle = Input.GetAxis("Vertical"), speed = Vector3.Dot(rb.velocity, transform.forward);
+            float target = throttle * (throttle > 0f ? maxSpeedForward : maxSpeedReverse);
+            rb.velocity += transform.forward * (Mathf.MoveTowards(speed, target, acceleration * Time.deltaTime) - speed);
+            transform.Rotate(0f, Input.GetAxis("Horizontal") * steerSpeed * Mathf.Clamp(speed / 5f, -1f, 1f) * Time.deltaTime, 0f);
+        }
     }
 }

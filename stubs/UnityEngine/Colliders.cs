@@ -78,9 +78,47 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A collider shaped as a capsule (CapsuleCollider, CharacterController): its segment's ends and radius in world space.</summary>
+    interface ICapsule
+    {
+        void Segment(out Vector3 a, out Vector3 b, out float r);
+    }
+
     /// <summary>A capsule given by its segment's ends and radius in world space (a sphere when the ends meet).</summary>
     static class CapsuleShape
     {
+        /// <summary>The ends and radius of a capsule placed by a transform: its height along the local axis
+        /// <paramref name="direction"/> (0 = X, 1 = Y, 2 = Z), laid along the world direction <paramref name="along"/>.</summary>
+        internal static void Segment(Transform t, Vector3 center, float radius, float height, int direction, Vector3 along,
+            out Vector3 a, out Vector3 b, out float r)
+        {
+            Vector3 s = t.lossyScale;
+            s = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+            r = radius * Mathf.Max(s[(direction + 1) % 3], s[(direction + 2) % 3]);
+            float half = Mathf.Max(height * s[direction] * 0.5f, r) - r;
+            Vector3 c = t.TransformPoint(center), w = along * half;
+            a = c - w;
+            b = c + w;
+        }
+
+        internal static Bounds WorldBounds(ICapsule c)
+        {
+            c.Segment(out Vector3 a, out Vector3 b, out float r);
+            return WorldBounds(a, b, r);
+        }
+
+        internal static Vector3 Closest(ICapsule c, Vector3 p)
+        {
+            c.Segment(out Vector3 a, out Vector3 b, out float r);
+            return Closest(a, b, r, p);
+        }
+
+        internal static bool Cast(ICapsule c, Ray ray, float maxDistance, out float distance, out Vector3 normal)
+        {
+            c.Segment(out Vector3 a, out Vector3 b, out float r);
+            return Cast(a, b, r, ray, maxDistance, out distance, out normal);
+        }
+
         internal static Bounds WorldBounds(Vector3 a, Vector3 b, float r)
         {
             Bounds bb = new Bounds(a, Vector3.zero);
@@ -182,7 +220,7 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
+    public class CapsuleCollider : Collider, ICapsule
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
@@ -190,37 +228,17 @@ namespace UnityEngine
         /// <summary>The local axis of the capsule: 0 = X, 1 = Y, 2 = Z.</summary>
         public int direction { get; set; } = 1;
 
-        internal virtual void Segment(out Vector3 a, out Vector3 b, out float r)
+        void ICapsule.Segment(out Vector3 a, out Vector3 b, out float r)
         {
-            Vector3 s = transform.lossyScale, axis = Vector3.zero;
-            s = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+            Vector3 axis = Vector3.zero;
             axis[direction] = 1f;
-            r = radius * Mathf.Max(s[(direction + 1) % 3], s[(direction + 2) % 3]);
-            float half = Mathf.Max(height * s[direction] * 0.5f, r) - r;
-            Vector3 c = transform.TransformPoint(center), w = transform.TransformDirection(axis) * half;
-            a = c - w;
-            b = c + w;
+            CapsuleShape.Segment(transform, center, radius, height, direction, transform.TransformDirection(axis), out a, out b, out r);
         }
 
         internal override bool HasShape { get { return true; } }
-
-        internal override Bounds WorldBounds()
-        {
-            Segment(out Vector3 a, out Vector3 b, out float r);
-            return CapsuleShape.WorldBounds(a, b, r);
-        }
-
-        internal override Vector3 Closest(Vector3 p)
-        {
-            Segment(out Vector3 a, out Vector3 b, out float r);
-            return CapsuleShape.Closest(a, b, r, p);
-        }
-
-        internal override bool Cast(Ray ray, float maxDistance, out float distance, out Vector3 normal)
-        {
-            Segment(out Vector3 a, out Vector3 b, out float r);
-            return CapsuleShape.Cast(a, b, r, ray, maxDistance, out distance, out normal);
-        }
+        internal override Bounds WorldBounds() { return CapsuleShape.WorldBounds(this); }
+        internal override Vector3 Closest(Vector3 p) { return CapsuleShape.Closest(this, p); }
+        internal override bool Cast(Ray ray, float maxDistance, out float distance, out Vector3 normal) { return CapsuleShape.Cast(this, ray, maxDistance, out distance, out normal); }
     }
 
     /// <summary>A mesh collider is the box of its mesh (its own, else the MeshFilter's, as Unity picks by default),
@@ -267,22 +285,25 @@ namespace UnityEngine
 
     /// <summary>An upright capsule that moves only by Move, sliding along the solid colliders it meets
     /// (their world boxes) and stepping onto ledges up to stepOffset high.</summary>
-    public class CharacterController : CapsuleCollider
+    public class CharacterController : Collider, ICapsule
     {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
         public float stepOffset { get; set; } = 0.3f;
         public float skinWidth { get; set; } = 0.08f;
         public bool detectCollisions { get; set; } = true;
         public bool isGrounded { get; private set; }
 
-        internal override void Segment(out Vector3 a, out Vector3 b, out float r)
+        void ICapsule.Segment(out Vector3 a, out Vector3 b, out float r)
         {
-            Vector3 s = transform.lossyScale;
-            r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.z));
-            float half = Mathf.Max(height * Mathf.Abs(s.y) * 0.5f, r) - r;
-            Vector3 c = transform.TransformPoint(center);
-            a = c - Vector3.up * half;
-            b = c + Vector3.up * half;
+            CapsuleShape.Segment(transform, center, radius, height, 1, Vector3.up, out a, out b, out r);
         }
+
+        internal override bool HasShape { get { return true; } }
+        internal override Bounds WorldBounds() { return CapsuleShape.WorldBounds(this); }
+        internal override Vector3 Closest(Vector3 p) { return CapsuleShape.Closest(this, p); }
+        internal override bool Cast(Ray ray, float maxDistance, out float distance, out Vector3 normal) { return CapsuleShape.Cast(this, ray, maxDistance, out distance, out normal); }
 
         bool Own(Collider c) { return c.transform.IsChildOf(transform); }
 
