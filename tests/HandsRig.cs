@@ -106,6 +106,9 @@ public static class HandsRig
         return pm;
     }
 
+    /// <summary>The meat's nose wired to DetectedDogs as the prefab's call is, on the meat itself, so a thrown clone calls its own.</summary>
+    public static void DetectedDogs(this Dog_Meat meat, GameObject dog) => meat.DetectedDogs();
+
     /// <summary>A resident (or dog) that stands still at its post.</summary>
     public static AI Resident(string name, Vector3 position)
     {

@@ -1,5 +1,6 @@
 using System.Linq;
 using Pathfinding;
+using SensorToolkit;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -48,11 +49,10 @@ public class PoliceTests : EngineTest
     public void ACivilianWhoWatchesSuspiciousActsCallsThePolice()
     {
         Rig rig = Town.Scene();
-        SidewalkAI npc = Walker(new Vector3(0f, 1f, 6f));
+        SidewalkAI npc = Walker(new Vector3(0f, 1f, 6f), n => Town.Wire(n.gameObject.AddComponent<RaySensor>(), n.IsSeen, n.IsNotSeen).Length = 10f);
         Engine.Run(0.5f);
         Engine.Tap(KeyCode.LeftControl);
         npc.peace_amount = 60f;
-        npc.IsSeen();
         Engine.Step(5);
         Assert.True(npc.exclamation_sprite.enabled);
         Assert.Equal((Color)new Color32(255, 209, 120, 225), npc.minimap_icon.IconColor);
@@ -68,9 +68,12 @@ public class PoliceTests : EngineTest
     public void APedestrianPolicemanOrAThugReactsToTheThief(bool thug)
     {
         Rig rig = Town.Scene();
-        SidewalkAI npc = Walker(new Vector3(0f, 1f, 6f), n => { n.isPolice = !thug; n.is_dangerous = thug; });
-        Engine.Run(0.5f);
-        if (thug) npc.Surprised(); else npc.IsSeen();
+        SidewalkAI npc = Walker(new Vector3(0f, 1f, 6f), n =>
+        {
+            n.isPolice = !thug;
+            n.is_dangerous = thug;
+            Town.Wire(n.gameObject.AddComponent<RaySensor>(), thug ? n.Surprised : n.IsSeen, n.IsNotSeen).Length = 10f;
+        });
         Assert.Equal(thug, Engine.RunUntil(() => npc.surprised, 0.8f));
         Assert.True(Engine.RunUntil(() => npc.surprised, 0.3f));
         Engine.Step(2);
@@ -317,9 +320,12 @@ public class PoliceTests : EngineTest
     public void AnOfficerWhoKeepsTheThiefInSightTasesHim(float distance, bool tased)
     {
         Rig rig = Town.Scene();
-        PolicemanAI cop = Engine.Build(() => Officer(new Vector3(0f, 1f, distance), false));
-        Engine.Run(0.5f);
-        cop.Player_Is_Seen();
+        PolicemanAI cop = Engine.Build(() =>
+        {
+            PolicemanAI c = Officer(new Vector3(0f, 1f, distance), false);
+            Town.Wire(c.sensor = c.gameObject.AddComponent<RaySensor>(), c.Player_Is_Seen, c.Player_Lost).Length = 25f;
+            return c;
+        });
         Assert.False(Engine.RunUntil(() => rig.PS.lookAtEnemy, 0.25f));
         Assert.Equal(tased, Engine.RunUntil(() => rig.PS.lookAtEnemy, 1.5f));
         Assert.Equal(tased, rig.PS.enemyT == cop.transform);

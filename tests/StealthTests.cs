@@ -44,17 +44,18 @@ public class StealthTests : EngineTest
     [Fact]
     public void BeingSeenActingSuspiciouslyRaisesTheWarningUntilTheWatcherLooksAway()
     {
-        Rig rig = Town.Scene(r => { r.PS.isInPossesionRange = true; r.PS.illegalAlert.clip = Town.Clip(); });
-        AI ai = Town.Resident(new Vector3(0f, 1f, 4f), a => { a.isOnPossesion = false; a.isOnPossesionRange = true; });
+        Rig rig = Town.Scene(r => { r.PS.isInPossesionRange = true; r.PS.illegalAlert.clip = Town.Clip(); Town.Wall(); });
+        AI ai = Town.Resident(new Vector3(0f, 1f, 4f), a => { a.isOnPossesion = false; a.isOnPossesionRange = true; Town.Eyes(a); });
         Engine.Run(1.2f);
         Engine.Tap(KeyCode.LeftControl);
-        ai.Player_Is_Seen();
+        Assert.False(ai.sees_player);
+        Assert.True(Town.Walk(KeyCode.D, () => ai.sees_player));
         Assert.True(Engine.RunUntil(() => rig.PS.illegalAlert.isPlaying, 2f));
         Assert.True(rig.PS.wasSeenIllegal);
         Assert.True(rig.PS.illegal_activity.alpha > 0f);
         Assert.True(rig.PS.EyeRed.alpha > 0f);
 
-        ai.Player_Lost();
+        Assert.True(Town.Walk(KeyCode.D, () => !ai.sees_player));
         Engine.Run(4f);
         Assert.False(rig.PS.wasSeenIllegal);
         Assert.Equal(0f, rig.PS.illegal_activity.alpha);
@@ -155,10 +156,10 @@ public class StealthTests : EngineTest
     [Fact]
     public void ASeenResidentIsSurprisedThenFleesAndCallsThePolice()
     {
-        Rig rig = Town.Scene();
-        AI ai = Town.Resident(new Vector3(0f, 1f, 4f));
+        Rig rig = Town.Scene(r => Town.Wall());
+        AI ai = Town.Resident(new Vector3(0f, 1f, 4f), Town.Eyes);
         Engine.Run(1.2f);
-        ai.Player_Is_Seen();
+        Assert.True(Town.Walk(KeyCode.D, () => ai.sees_player));
         Assert.True(Engine.RunUntil(() => ai.surprise_moment, 1.5f));
         Assert.True(rig.PS.isSeenByNPC);
         Assert.True(rig.GM.was_seen_stealth);
@@ -174,10 +175,10 @@ public class StealthTests : EngineTest
     [Fact]
     public void AnArmedResidentTasesTheThiefUpClose()
     {
-        Rig rig = Town.Scene();
-        AI ai = Town.Resident(new Vector3(0f, 1f, 2f), a => a.isArmed = true);
+        Rig rig = Town.Scene(r => Town.Wall());
+        AI ai = Town.Resident(new Vector3(0f, 1f, 2f), a => { a.isArmed = true; Town.Eyes(a); });
         Engine.Run(1.2f);
-        ai.Player_Is_Seen();
+        Assert.True(Town.Walk(KeyCode.D, () => ai.sees_player));
         Assert.True(Engine.RunUntil(() => rig.PS.lookAtEnemy, 2f));
         Assert.Same(ai.transform, rig.PS.enemyT);
         Assert.False(rig.PMB.enabled);
@@ -191,9 +192,8 @@ public class StealthTests : EngineTest
     public void AResidentHearsFootstepsUnlessCrouchingOrMuffledByRain(bool run, bool crouch, bool rain, bool heard)
     {
         Rig rig = Town.Scene(r => r.GM.rain_manager.is_raining = rain);
-        AI ai = Town.Resident(new Vector3(4f, 1f, 0f));
+        AI ai = Town.Resident(new Vector3(4f, 1f, 0f), a => Town.Wire(Town.Sphere(a, 10f), a.Player_In_Hear_Range, a.Player_Out_Hear_Range));
         Engine.Run(1.2f);
-        ai.Player_In_Hear_Range();
         if (crouch) Engine.Tap(KeyCode.LeftControl);
         Engine.SetKey(KeyCode.LeftShift, run);
         Engine.SetKey(KeyCode.W, true);
@@ -206,9 +206,8 @@ public class StealthTests : EngineTest
     public void ALoudNoiseCostsPeaceAndTheWarningShowsOncePerTwelveSeconds()
     {
         Rig rig = Town.Scene();
-        AI ai = Town.Resident(new Vector3(4f, 1f, 0f));
+        AI ai = Town.Resident(new Vector3(4f, 1f, 0f), a => Town.Wire(Town.Sphere(a, 10f), a.Player_In_Hear_Range, a.Player_Out_Hear_Range));
         Engine.Run(1.2f);
-        ai.Player_In_Hear_Range();
         rig.PS.MakeNoise = 1f;
         Engine.Step();
         Assert.InRange(ai.peace_amount, 172f, 174f);
@@ -228,9 +227,12 @@ public class StealthTests : EngineTest
     public void AGuardDogSmellsTheThiefFasterInTheRain(bool rain, float calm)
     {
         Rig rig = Town.Scene(r => r.GM.rain_manager.is_raining = rain);
-        AI dog = Town.Resident(new Vector3(4f, 1f, 4f), a => { a.isDog = true; a.LookingAnim = "Sniff"; });
-        Engine.Run(1.2f);
-        dog.DogsRange(true);
+        AI dog = Town.Resident(new Vector3(4f, 1f, 4f), a =>
+        {
+            a.isDog = true;
+            a.LookingAnim = "Sniff";
+            Town.Wire(Town.Sphere(a, 10f), () => a.DogsRange(true), () => a.DogsRange(false));
+        });
         Assert.False(Engine.RunUntil(() => dog.checkItOut, calm));
         Assert.True(Engine.RunUntil(() => dog.checkItOut, 2.5f));
         Assert.True(Town.Plays(dog.NPCAnim, "Sniff"));

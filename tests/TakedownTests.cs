@@ -216,6 +216,7 @@ public class TakedownTests : EngineTest
             bait.range_sensor.gameObject.SetActive(false);
             bait.range_sensor.SensorRange = 20f;
             bait.range_sensor.DetectsOnLayers = 1 << 9;
+            bait.range_sensor.OnDetected.AddListener(bait.DetectedDogs);
             dog = HandsRig.Resident("Rex", new Vector3(3f, 1f, 3f));
             dog.isDog = true;
             dog.gameObject.layer = 9;
@@ -234,7 +235,6 @@ public class TakedownTests : EngineTest
         Assert.True(Engine.RunUntil(() => thrown.range_sensor.gameObject.activeSelf, 6f));
         Assert.True(thrown.transform.position.z > 3f);
         Engine.Step();
-        thrown.DetectedDogs();
         Assert.True(dog.eat_meat);
         Assert.True(Engine.RunUntil(() => dog.NPCAnim.IsPlaying("Dog_Eat"), 5f));
         Assert.True(Engine.RunUntil(() => thrown == null, 2f));

@@ -56,6 +56,53 @@ public static class Town
 
     public static int Count(string text) => Object.FindObjectsOfType<Text>().Count(t => t.text == text);
 
+    /// <summary>Wires a sensor's events to the handlers, as a scene's persistent calls do (the object is not passed on).</summary>
+    public static T Wire<T>(T sensor, UnityEngine.Events.UnityAction gained, UnityEngine.Events.UnityAction lost) where T : Sensor
+    {
+        sensor.OnDetected.AddListener(g => gained());
+        sensor.OnLostDetection.AddListener(g => lost());
+        return sensor;
+    }
+
+    /// <summary>The resident's eyes wired as its scene wires them: the player (layer 0) is seen unless a wall (layer 10) is in the way.</summary>
+    public static void Eyes(AI ai)
+    {
+        RaySensor eyes = Wire(ai.Sensors_Holder.GetComponentInChildren<RaySensor>(), ai.Player_Is_Seen, ai.Player_Lost);
+        eyes.DetectsOnLayers = 1;
+        eyes.ObstructedByLayers = 1 << 10;
+    }
+
+    /// <summary>A wall a metre ahead of the player, on layer 10 (what the eyes are obstructed by), with a gap from x 0.5 to 1.5.</summary>
+    public static void Wall()
+    {
+        foreach (float x in new[] { 0f, 2f })
+        {
+            GameObject wall = new GameObject("Wall") { layer = 10 };
+            wall.transform.position = new Vector3(x, 1f, 1f);
+            wall.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 0.2f);
+        }
+    }
+
+    /// <summary>Holds the key until the condition holds (at most 2 s); tells whether it did.</summary>
+    public static bool Walk(KeyCode key, Func<bool> until)
+    {
+        Engine.SetKey(key, true);
+        bool held = Engine.RunUntil(until, 2f);
+        Engine.SetKey(key, false);
+        return held;
+    }
+
+    /// <summary>A trigger sphere of <paramref name="radius"/> among the resident's sensors (its hearing or a dog's smell).</summary>
+    public static TriggerSensor Sphere(AI ai, float radius)
+    {
+        GameObject go = new GameObject("Range");
+        go.transform.SetParent(ai.Sensors_Holder.transform, false);
+        SphereCollider c = go.AddComponent<SphereCollider>();
+        c.isTrigger = true;
+        c.radius = radius;
+        return go.AddComponent<TriggerSensor>();
+    }
+
     /// <summary>A resident on the property at <paramref name="pos"/> facing the player, standing at its spot all day.</summary>
     public static AI Resident(Vector3 pos, Action<AI> setup = null)
     {

@@ -1,15 +1,20 @@
 // Stand-in for SensorToolkit's sensors: RaySensor, RangeSensor and TriggerSensor detect through the
-// engine stand-in's physics (raycasts, overlap spheres, trigger messages) and list what they detect.
+// engine stand-in's physics (raycasts, overlap spheres, trigger messages), list what they detect and fire
+// OnDetected / OnLostDetection for each object gained or lost at a pulse.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace SensorToolkit
 {
-    /// <summary>What every sensor shares: the detected objects, refreshed by Pulse (each frame while enabled).</summary>
+    /// <summary>What every sensor shares: the detected objects, refreshed by Pulse (each frame while enabled),
+    /// and the events a scene wires to what a sensor gains and loses.</summary>
     public abstract class Sensor : MonoBehaviour
     {
         public SensorMode DetectionMode;
         public LayerMask DetectsOnLayers = ~0;
+        public UnityEvent<GameObject> OnDetected = new UnityEvent<GameObject>();
+        public UnityEvent<GameObject> OnLostDetection = new UnityEvent<GameObject>();
         protected readonly List<GameObject> detected = new List<GameObject>();
 
         /// <summary>The objects detected at the last pulse (the collider's object, or its rigidbody's in RigidBodies mode).</summary>
@@ -22,7 +27,19 @@ namespace SensorToolkit
             }
         }
 
-        public abstract void Pulse();
+        /// <summary>Detects anew, then tells of each object gained and each lost since the last pulse.</summary>
+        public void Pulse()
+        {
+            List<GameObject> before = new List<GameObject>(detected);
+            detected.Clear();
+            Detect();
+            foreach (GameObject g in detected.ToArray())
+                if (!before.Contains(g)) OnDetected.Invoke(g);
+            foreach (GameObject g in before)
+                if (!detected.Contains(g)) OnLostDetection.Invoke(g);
+        }
+
+        protected abstract void Detect();
 
         protected virtual void Update()
         {
@@ -59,9 +76,8 @@ namespace SensorToolkit
         public LayerMask ObstructedByLayers;
         public bool IsObstructed { get; private set; }
 
-        public override void Pulse()
+        protected override void Detect()
         {
-            detected.Clear();
             IsObstructed = false;
             RaycastHit[] hits = UnityEngine.Physics.RaycastAll(new Ray(transform.position, transform.forward), Length, DetectsOnLayers.value | ObstructedByLayers.value);
             System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
@@ -88,9 +104,8 @@ namespace SensorToolkit
     {
         public float SensorRange = 10f;
 
-        public override void Pulse()
+        protected override void Detect()
         {
-            detected.Clear();
             foreach (Collider c in UnityEngine.Physics.OverlapSphere(transform.position, SensorRange, DetectsOnLayers.value)) Add(c);
         }
     }
@@ -100,9 +115,8 @@ namespace SensorToolkit
     {
         readonly List<Collider> inside = new List<Collider>();
 
-        public override void Pulse()
+        protected override void Detect()
         {
-            detected.Clear();
             inside.RemoveAll(c => c == null || !c.enabled || !c.gameObject.activeInHierarchy);
             foreach (Collider c in inside)
                 if (OnLayers(c, DetectsOnLayers)) Add(c);
