@@ -60,7 +60,7 @@ public class Rig
             new GameObject("DroneManager").AddComponent<DroneManager>().enabled = false;
             new GameObject("Pickpocket").AddComponent<Pickpocket_Manager>().enabled = false;
 
-            Wiring.Wire(rig.PS, "current_vehicle");
+            Wiring.Wire(rig.PS, "current_vehicle", "CC");
             Wiring.Wire(rig.GM);
             Wiring.Wire(rig.Save);
             rig.PS.GM = rig.GM;
