@@ -49,6 +49,13 @@ public class CarTests : EngineTest
         Assert.Null(s.PS.transform.parent);
         Assert.True(s.PS.PMB.canMove && s.R.PCB.allowRotation);
         Assert.All(s.PS.GetComponents<Collider>(), c => Assert.True(c.enabled));
+
+        Vector3 player = s.PS.transform.position, car = s.Car.transform.position;
+        Engine.SetKey(KeyCode.S, true);
+        Engine.Run(2f);
+        Engine.SetKey(KeyCode.S, false);
+        Assert.True(Vector3.Distance(player, s.PS.transform.position) > 3f);
+        Assert.True(Vector3.Distance(car, s.Car.transform.position) < 0.1f);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for Edy's Vehicle Physics' VehicleController: the car's drive. While the car's Rigidbody is not
-// kinematic (starting the engine clears that), the Vertical axis speeds it up or down along its forward, to
-// maxSpeedForward (maxSpeedReverse backwards; with no throttle it slows to a stop), and the Horizontal axis turns
-// it as it rolls; the ground's friction, as the engine stand-in applies it, takes its share of the push.
+// kinematic (starting the engine clears that) and the player (tagged "Player") sits in it, as a child of its
+// seat, the Vertical axis speeds it up or down along its forward, to maxSpeedForward (maxSpeedReverse backwards;
+// with no throttle, or nobody in it, it slows to a stop), and the Horizontal axis turns it as it rolls; the
+// ground's friction, as the engine stand-in applies it, takes its share of the push.
 using UnityEngine;
 
 namespace EVP
@@ -18,10 +19,11 @@ namespace EVP
         {
             Rigidbody rb = GetComponent<Rigidbody>();
             if (rb.isKinematic) return;
-            float throttle = Input.GetAxis("Vertical"), speed = Vector3.Dot(rb.velocity, transform.forward);
+            bool driven = System.Array.Exists(GetComponentsInChildren<Transform>(), t => t.CompareTag("Player"));
+            float throttle = driven ? Input.GetAxis("Vertical") : 0f, speed = Vector3.Dot(rb.velocity, transform.forward);
             float target = throttle * (throttle > 0f ? maxSpeedForward : maxSpeedReverse);
             rb.velocity += transform.forward * (Mathf.MoveTowards(speed, target, acceleration * Time.deltaTime) - speed);
-            transform.Rotate(0f, Input.GetAxis("Horizontal") * steerSpeed * Mathf.Clamp(speed / 5f, -1f, 1f) * Time.deltaTime, 0f);
+            transform.Rotate(0f, (driven ? Input.GetAxis("Horizontal") : 0f) * steerSpeed * Mathf.Clamp(speed / 5f, -1f, 1f) * Time.deltaTime, 0f);
         }
     }
 }
