@@ -1479,7 +1479,12 @@ public class AI : MonoBehaviour
         }
 
 
-        if (eat_meat)
+        if (eat_meat && meat_object == null)
+        {
+            AllBoolsFalse();
+            StartCoroutine(ChangeBehaviour());
+        }
+        else if (eat_meat)
         {
 
             agent.destination = meat_object.transform.position;
@@ -1504,7 +1509,7 @@ public class AI : MonoBehaviour
                 
 
                 // The dog eats until durability reaches 0, then destroys the meat and goes back to
-                // its routine. meat_object is dereferenced before this null check.
+                // its routine.
                 if (meat_object.durability <= 0f || meat_object == null)
                 {
                     AllBoolsFalse();
@@ -1582,6 +1587,7 @@ public class AI : MonoBehaviour
             if (sleeping_timer <= 1)
             {
                 AllBoolsFalse();
+                this.gameObject.GetComponent<CapsuleCollider>().enabled = true;
                 waking_after_knockdown = true;
                 peace_amount = 2f;
                 VoiceSource.clip = wake_scared_sounds[UnityEngine.Random.Range(0, wake_scared_sounds.Length)];
