@@ -77,7 +77,7 @@ public class Blowtorch : MonoBehaviour
             }
             if (blowtorch_size > 0)
             {
-                blowtorch_size -= Time.deltaTime * 10;
+                blowtorch_size = Mathf.Max(0f, blowtorch_size - Time.deltaTime * 10);
             }
             if (blowtorch_light.intensity > 0)
             {
