@@ -1142,7 +1142,7 @@ public class GameManager : MonoBehaviour
                 }
 
                 //Add XP for stealth rating
-                int addToStealth = Mathf.RoundToInt(aclStealth / 3 * Items_List.picked_items.Count);
+                int addToStealth = Mathf.RoundToInt(aclStealth / 3f * Items_List.picked_items.Count);
 
                 totalAddedXP += addToStealth;
 
