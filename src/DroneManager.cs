@@ -178,7 +178,7 @@ public class DroneManager : MonoBehaviour
 
     public void ActivateInfo()
     {
-        string drone_key = ReInput.players.GetPlayer(0).controllers.maps.GetFirstElementMapWithAction("activate_drone", true).elementIdentifierName;
+        string drone_key = ReInput.players.GetPlayer(0).controllers.maps.GetFirstElementMapWithAction("activate_drone", true)?.elementIdentifierName;
         activateDroneTxt.text = BridaVo.Manager.GetText(assigned_drone_script.item_name)+ " ["+ drone_key + "]";
         deactivateDrone = BridaVo.Manager.GetText("deactivate_drone") + " [" + drone_key + "]";
     }

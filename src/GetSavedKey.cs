@@ -40,7 +40,7 @@ public class GetSavedKey : MonoBehaviour
         if (!GM.is_Xbox_controller)
         {
             // For keyboard actions
-            string first_key = rewiredPlayer.controllers.maps.GetFirstElementMapWithAction(Keyname, true).elementIdentifierName;
+            string first_key = rewiredPlayer.controllers.maps.GetFirstElementMapWithAction(Keyname, true)?.elementIdentifierName ?? string.Empty;
             // Every prompt variant is hidden first, so exactly one is shown afterwards.
             KeyboardObject.SetActive(false);
             LeftMouseButton.SetActive(false);
