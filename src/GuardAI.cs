@@ -339,7 +339,7 @@ public class GuardAI : MonoBehaviour
             }
         }
 
-        if (dist < 5)
+        if (dist < 5 && !isDown)
         {
             if (seesPlayer)
             {
@@ -557,7 +557,7 @@ public class GuardAI : MonoBehaviour
             RotateTowardsCaught(player.transform.position);
         }
 
-		if (isWalking)
+		if (isWalking && !isDown)
 		{
 			anim.CrossFade(walkAnim, 0.3f);
 			float dist1 = Vector3.Distance(transform.position, pointsWalk[currentPoint].transform.position);
