@@ -107,6 +107,7 @@ namespace HotTotem.EpicPrefs.Data
                         }
                     }
 
+                    ChecksumE = externalData.ChecksumE;
                 }
 
                 if (externalData.ChecksumNE != ChecksumNE)
@@ -131,6 +132,7 @@ namespace HotTotem.EpicPrefs.Data
                         }
                     }
 
+                    ChecksumNE = externalData.ChecksumNE;
                 }
 
                 if (externalData.ChecksumIV != ChecksumIV)
@@ -153,7 +155,9 @@ namespace HotTotem.EpicPrefs.Data
                         }
 
                     }
+                    ChecksumIV = externalData.ChecksumIV;
                 }
+                SaveInternalData();
             }
         }
 
