@@ -2961,8 +2961,8 @@ public class Inventory : MonoBehaviour
 
         drop_object_new.GetComponent<Pickupable>().wasDropped = true;
 
-        // For items that give extra XP, matching entries in the picked list that carry more XP
-        // than this item are removed, and their name is copied onto the dropped object.
+        // For items that give extra XP, the first matching entry in the picked list that carries
+        // more XP than this item is removed, and its name is copied onto the dropped object.
         if (current_item_script.x10xp_amount_of > 0)
         {
             drop_object_new.GetComponent<Pickupable>().x10XP = true;
@@ -2973,6 +2973,7 @@ public class Inventory : MonoBehaviour
                 {
                     drop_object_new.transform.name = current_item_script.items_list_script.picked_items[i].item_name;
                     current_item_script.items_list_script.picked_items.Remove(current_item_script.items_list_script.picked_items[i]);
+                    break;
                 }
             }
         }
@@ -2985,6 +2986,7 @@ public class Inventory : MonoBehaviour
                 {
                     didRemove = true;
                     current_item_script.items_list_script.picked_items.Remove(current_item_script.items_list_script.picked_items[i]);
+                    break;
                 }
             }
 
