@@ -17,7 +17,7 @@ public class ListGroups : MonoBehaviour {
     {
         for (int i = 0; i < groupScripts.Length - 1; i++)
         {
-            if (groupScripts[i].groupValue > groupScripts[i + 1].groupValue)
+            if (groupScripts[i].groupValue >= groupScripts[i + 1].groupValue)
             {
                 groupScripts[i + 1].gameObject.transform.SetAsLastSibling();
             }
@@ -26,6 +26,9 @@ public class ListGroups : MonoBehaviour {
             {
                 groupScripts[i].gameObject.transform.SetAsLastSibling();
                 groupScripts[i + 1].gameObject.transform.SetAsFirstSibling();
+                GroupScript temp = groupScripts[i];
+                groupScripts[i] = groupScripts[i + 1];
+                groupScripts[i + 1] = temp;
                 ListGroup();
                 break;
             }
