@@ -17,7 +17,7 @@ public class Node : MonoBehaviour
 
     public void AddConnections(params int[] values)
     {
-        if (connections == null)
+        if (connections == null || connections.Length < values.Length)
         {
             connections = new int[values.Length];
         }
