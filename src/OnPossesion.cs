@@ -200,7 +200,7 @@ public class OnPossesion : MonoBehaviour
 
                 // Clears the player's possession only if it still belongs to this house, so
                 // leaving one trigger does not wipe a neighbour the player has already entered.
-                if(house_number == PS.currentPossesionScript.houseNumber)
+                if(PS.currentPossesionScript != null && house_number == PS.currentPossesionScript.houseNumber)
                 {
                     PS.PossesionClear();
                 }
@@ -222,9 +222,11 @@ public class OnPossesion : MonoBehaviour
                     }
                 }
 
-                // Assumes interior_holder is set for info triggers. Update tolerates null here,
-                // but this line does not.
-                ResidenceScript.interior_holder.SetActive(false);
+                // interior_holder may be unset for info triggers, as Update also allows.
+                if (ResidenceScript.interior_holder != null)
+                {
+                    ResidenceScript.interior_holder.SetActive(false);
+                }
                 PS.HidePossesionInfo();
             }
         }
