@@ -21,16 +21,16 @@ public class Picked_Items_List : MonoBehaviour
     }
 
     /// <summary>
-    /// Removing while indexing forward skips the entry that slides into slot i, so of two adjacent
-    /// entries with the same name only the first is removed.
+    /// Removing while indexing forward would skip the entry that slides into slot i, so the list
+    /// is walked from the end and every entry with the name is removed.
     /// </summary>
     public void RemoveItem(string item_name)
     {
-        for(int i = 0; i < picked_items.Count; i++)
+        for(int i = picked_items.Count - 1; i >= 0; i--)
         {
             if(picked_items[i].item_name == item_name)
             {
-                picked_items.Remove(picked_items[i]);
+                picked_items.RemoveAt(i);
 
             }
         }
