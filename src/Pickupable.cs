@@ -167,7 +167,7 @@ public class Pickupable : MonoBehaviour
 
                     if(spawned_marker != null)
                     {
-                        Destroy(spawned_marker);
+                        Destroy(spawned_marker.gameObject);
                     }
                 }
             }
@@ -187,7 +187,7 @@ public class Pickupable : MonoBehaviour
 
                         if (spawned_marker != null)
                         {
-                            Destroy(spawned_marker);
+                            Destroy(spawned_marker.gameObject);
                         }
                     }
                 }
@@ -274,7 +274,7 @@ public class Pickupable : MonoBehaviour
 
         if (spawned_marker != null)
         {
-            Destroy(spawned_marker);
+            Destroy(spawned_marker.gameObject);
         }
 
 
@@ -335,6 +335,11 @@ public class Pickupable : MonoBehaviour
             {
                 PS.GM.story_manager.AdvanceStory();
             }
+        }
+
+        if (spawnedValueText != null)
+        {
+            Destroy(spawnedValueText);
         }
 
         Destroy(gameObject);
