@@ -44,7 +44,7 @@ public class Police_Manager : MonoBehaviour
     {
         // A call from a resident of the same possession number adds nothing; a different one
         // redirects policemen and adds a star.
-        if(NPC_who_called.possesion_number != newAI.possesion_number)
+        if(NPC_who_called == null || NPC_who_called.possesion_number != newAI.possesion_number)
         {
             NPC_who_called = newAI;
             for (int i = 0; i < spawned_policemen.Count; i++)
