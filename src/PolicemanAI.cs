@@ -238,6 +238,7 @@ public class PolicemanAI : MonoBehaviour
         {
             idling = false;
             pointToGo = player.transform.position;
+            agent.destination = pointToGo;
             backToCar = false;
             checkOutLocation = false;
             heardCheck = true;
@@ -392,6 +393,7 @@ public class PolicemanAI : MonoBehaviour
         {
             activelyFollowing -= Time.deltaTime;
             pointToGo = player.transform.position;
+            agent.destination = pointToGo;
         }
 
         if (PS.PMB.isMoving)
