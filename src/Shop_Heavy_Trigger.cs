@@ -47,6 +47,8 @@ public class Shop_Heavy_Trigger : MonoBehaviour
         if (other.tag == "Player" && PS.isCarrying)
         {
             // The item is kept before handing it over, since placing it ends the carry.
+            if (currentHeavy != null)
+                itemScript.heavy_in_shop = false;
             Transform carryItem = PS.CarryItem;
             PS.HeavyItemPlacedInCar();
 
