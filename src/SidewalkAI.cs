@@ -175,6 +175,7 @@ public class SidewalkAI : MonoBehaviour
         idling = false;
         escape = false;
         surprised = true;
+        surprised_timer = 0;
 
         PS.PoliceManager.Update_Last_Location();
 
@@ -316,7 +317,7 @@ public class SidewalkAI : MonoBehaviour
                 // Surprised after about 0.9 seconds, unless the drone is active.
                 peace_amount -= Time.deltaTime * 60;
 
-                if (peace_amount < 200f)
+                if (peace_amount < 200f && !surprised && !escape)
                 {
                     Surprised();
                 }
