@@ -333,7 +333,7 @@ switch (designMode) {
 				if (_gate == 0 && sfb.miscellany.Length > 0 && numMiscLeft > 0) {
 						do {
 								fenceToUse = Random.Range(0, sfb.miscellany.Length);
-						} while (sfb.miscellany[fenceToUse] == null || sfb.miscellany[fenceToUse].numberLeft == 0);
+						} while (sfb.miscellany[fenceToUse].fenceObject == null || sfb.miscellany[fenceToUse].numberLeft == 0);
 						CreateAndPositionFence(sfb.miscellany[fenceToUse], true);
 						sfb.miscellany[fenceToUse].numberLeft--;
 				} else {
@@ -375,6 +375,8 @@ switch (designMode) {
 			// once the minimum length is reached. Or, when stopAfterLengthReached is off, it stops
 			// only after both the count and the length are satisfied.
 			reachedMinimumLength = fenceLength >= fenceMustBeAtLeastThisLong;
+			if (CalculateRemaining(sfb.goodFences) + CalculateRemaining(sfb.brokenFences) + CalculateRemaining(sfb.miscellany) == 0)
+				break;
 		} while((fence < noOfFences && !haveMinimumFenceLength) || (!reachedMinimumLength && haveMinimumFenceLength && stopAfterLengthReached) ||
 				(haveMinimumFenceLength && !stopAfterLengthReached && (!reachedMinimumLength || fence < noOfFences))); // create fence pieces until we reach the desired length
 		// finally if we are using a fence post, place one at the end of the fence
@@ -464,7 +466,8 @@ public void CreateRepeatedPattern() {
 		}
 		// Set-distance turns already made are kept in cumulativeRotation and added back here. This
 		// stops a Random heading taken from the anchor from undoing them.
-		fenceRotation += cumulativeRotation;
+		if (rotationType == _rotationType.Random && keepInGeneralDirection)
+			fenceRotation += cumulativeRotation;
 		if (applyTurn && turnsAtSetTimes) {
 			// The index was already advanced when the distance was reached, so the turn that is
 			// due is the previous entry. Index 0 means it wrapped, so the last used entry,
@@ -582,7 +585,7 @@ void CreateAndPositionFence(SimpleFenceBuilderAssets.FencesRepeated FenceToPlace
 	// create the fence
 	GameObject newFence = CreateFence(FenceToPlace.fenceObject, fencePosition, fenceRotation, FenceToPlace.primaryAxis);
 	if (!FenceToPlace.pivotOverride)
-		newFence.transform.Translate(FenceToPlace.pivotOffset, Space.World);
+		newFence.transform.Translate(FenceToPlace.pivotOffset);
 
 	// make it a chained fence, fence parents next fence
 	newFence.transform.parent = transform;
@@ -634,7 +637,7 @@ Vector3 GetTransformVector(GameObject obj, float padding, float length, SimpleFe
 			break;
 		case SimpleFenceBuilderAssets._primaryAxis.xAxis:
 			// Left times -length gives a step to the right, so xAxis pieces chain toward +X.
-			rot = obj.transform.TransformVector(Vector3.left + new Vector3(padding, 0, 0))*-length;
+			rot = obj.transform.TransformVector(Vector3.left - new Vector3(padding, 0, 0))*-length;
 			break;
 	}
 	return rot;
