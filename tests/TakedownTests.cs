@@ -188,6 +188,7 @@ public class TakedownTests : EngineTest
         Assert.True(bob.feel_asleep);
         Assert.True(Engine.RunUntil(() => bob.Escape_Home, 6f));
         Assert.False(bob.feel_asleep);
+        Assert.True(bob.GetComponent<CapsuleCollider>().enabled);
         Assert.InRange(bob.peace_amount, 1f, 5f);
         Assert.Equal("scream", bob.VoiceSource.clip.name);
         Assert.True(Engine.RunUntil(() => rig.PS.isPoliceChase, 3f));
@@ -197,7 +198,7 @@ public class TakedownTests : EngineTest
     public void ThrownMeatFeedsTheDog()
     {
         ItemID meat = null;
-        AI dog = null;
+        AI dog = null, far = null;
         Rig rig = Rig.Player(r =>
         {
             meat = HandsRig.Items(r, 50)[0];
@@ -220,6 +221,9 @@ public class TakedownTests : EngineTest
             dog = HandsRig.Resident("Rex", new Vector3(3f, 1f, 3f));
             dog.isDog = true;
             dog.gameObject.layer = 9;
+            far = HandsRig.Resident("Max", new Vector3(-14f, 1f, 4f));
+            far.isDog = true;
+            far.gameObject.layer = 9;
         });
         Engine.Run(1.2f);
         Assert.Equal(1f, rig.PS.currentWeight);
@@ -237,8 +241,10 @@ public class TakedownTests : EngineTest
         Engine.Step();
         Assert.True(dog.eat_meat);
         Assert.True(Engine.RunUntil(() => dog.NPCAnim.IsPlaying("Dog_Eat"), 5f));
+        Assert.True(far.eat_meat);
         Assert.True(Engine.RunUntil(() => thrown == null, 2f));
-        Assert.False(dog.eat_meat);
+        Engine.Step();
+        Assert.False(dog.eat_meat || far.eat_meat);
     }
 
     [Fact]
