@@ -80,6 +80,8 @@ public class PoliceTests : EngineTest
         Assert.Equal(!thug, rig.PS.isSeenByNPC);
         Assert.Equal(thug, rig.PS.lookAtEnemy);
         Assert.Equal(rig.PS.transform.position, rig.PS.PoliceManager.last_known_location);
+        Engine.Run(2f);
+        Assert.True(npc.surprised);
     }
 
     [Fact]
@@ -198,16 +200,18 @@ public class PoliceTests : EngineTest
     }
 
     [Theory]
-    [InlineData(true, true)]
-    [InlineData(false, false)]
-    public void AGuardWhoSeesTheThiefInTheLightTasesHim(bool lit, bool tased)
+    [InlineData(true, false, true)]
+    [InlineData(false, false, false)]
+    [InlineData(true, true, false)]
+    public void AGuardWhoSeesTheThiefInTheLightTasesHim(bool lit, bool down, bool tased)
     {
         Rig rig = Town.Scene(r => { r.GM.sky_module.skyTime = lit ? 0.5f : 0.9f; r.PS.HeardAnim = Town.Labelled<Animation>("Heard"); });
         GuardAI guard = Guard(new Vector3(0f, 1f, 4f), Vector3.back);
+        if (down) guard.HitSleep();
         Assert.Equal(tased, Engine.RunUntil(() => rig.PS.lookAtEnemy, 2f));
         Assert.True(rig.PS.isSeenByNPC);
         Assert.Equal(tased, guard.shot);
-        Assert.Equal(tased ? "youwereseen" : "", rig.PS.HeardAnim.GetComponentInChildren<UnityEngine.UI.Text>().text);
+        Assert.Equal(lit ? "youwereseen" : "", rig.PS.HeardAnim.GetComponentInChildren<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
@@ -306,6 +310,7 @@ public class PoliceTests : EngineTest
         });
         AI[] callers = Enumerable.Range(1, 3).Select(i => Town.Resident(new Vector3(i * 3f, 1f, 10f), a => a.possesion_number = i)).ToArray();
         Engine.Run(1.2f);
+        rig.PS.StartPoliceChase(1, null);
         foreach (AI caller in callers) rig.PS.StartPoliceChase(1, caller);
         Assert.Equal(2, rig.PS.PoliceManager.current_stars);
         Assert.Same(callers[2], rig.PS.PoliceManager.NPC_who_called);

@@ -19,7 +19,7 @@ public static class Town
             pm.StarsPolice = Rig.Objects(3, "Star").Select(o => { Image i = o.AddComponent<Image>(); i.enabled = false; return i; }).ToArray();
             pm.policeSpawns = Rig.Objects(2, "Spawn").Select(o => o.transform).ToArray();
             pm.police_on_scene = Sound(pm.gameObject);
-            Wiring.Wire(pm);
+            Wiring.Wire(pm, "NPC_who_called");
             r.PS.PoliceManager = pm;
             GameObject w = new GameObject("Warnings") { tag = "Warning_Spawner" };
             r.PS.warningSpawner = w.AddComponent<WarningTextSpawner>();
