@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 14.1-14.9: stealing and driving cars.</summary>
+/// <summary>Stealing and driving cars.</summary>
 public class CarTests : EngineTest
 {
     [Fact]

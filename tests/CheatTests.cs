@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 19.1-19.2: the hidden cheat console and the invisibility toggle.</summary>
+/// <summary>The hidden cheat console and the invisibility toggle.</summary>
 public class CheatTests : EngineTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 16.1-16.3: flying the scout drone, equipping it and the drone workshop.</summary>
+/// <summary>Flying the scout drone, equipping it and the drone workshop.</summary>
 public class DroneTests : EngineTest
 {
     ItemID drone;

@@ -10,29 +10,29 @@ public class GarageTests : EngineTest
     [Fact]
     public void PutACarOnTheLiftThenRaiseAndLowerIt()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         Moveliftcar lift = null;
         PutOnLift car = null;
         CarEngine bay = null;
         Engine.Build(() =>
         {
-            lift = T6.Ahead(rig, "Lift", "CarLift", 2f).AddComponent<Moveliftcar>();
-            lift.platform = T6.Point(0f, 1.8f, 0f, lift.transform);
+            lift = WorldScene.Ahead(rig, "Lift", "CarLift", 2f).AddComponent<Moveliftcar>();
+            lift.platform = WorldScene.Point(0f, 1.8f, 0f, lift.transform);
             lift.isLifted = true;
-            car = T6.Ahead(rig, "Car", "PutOnLift").AddComponent<PutOnLift>();
+            car = WorldScene.Ahead(rig, "Car", "PutOnLift").AddComponent<PutOnLift>();
             car.highlightt = car.gameObject.AddComponent<HighlightEffect>();
             car.carName = "Sedan";
             car.thisMain = car.transform;
             car.newParent = lift.platform;
-            car.placePoint = T6.Point(0f, 0.5f, 0f);
+            car.placePoint = WorldScene.Point(0f, 0.5f, 0f);
             car.liftScript = lift;
             car.maskDoor = new GameObject("Hood").AddComponent<Door>();
-            bay = T6.Point(3f, 0f, 0f, car.transform).gameObject.AddComponent<CarEngine>();
+            bay = WorldScene.Point(3f, 0f, 0f, car.transform).gameObject.AddComponent<CarEngine>();
             bay.gameObject.AddComponent<BoxCollider>();
             bay.gameObject.AddComponent<HighlightEffect>();
             bay.doorScript = car.maskDoor;
             bay.liftScript = lift;
-            bay.suspensionPlane = T6.Point(-3f, 0f, 0f, car.transform).gameObject.AddComponent<BoxCollider>();
+            bay.suspensionPlane = WorldScene.Point(-3f, 0f, 0f, car.transform).gameObject.AddComponent<BoxCollider>();
         });
         Engine.Run(0.5f);
         Assert.Equal("Sedan", rig.PS.InteractObjectNameTxt.text);
@@ -97,7 +97,7 @@ public class GarageTests : EngineTest
 
     static CarPart Part(string name, float z, bool unlocked)
     {
-        GameObject go = T6.Point(10f, 1f, z).gameObject;
+        GameObject go = WorldScene.Point(10f, 1f, z).gameObject;
         go.AddComponent<MeshCollider>().sharedMesh = new Mesh { bounds = new Bounds(Vector3.zero, Vector3.one * 0.2f) };
         go.AddComponent<HighlightEffect>();
         CarPart p = Wiring.Wire(go.AddComponent<CarPart>());
@@ -109,7 +109,7 @@ public class GarageTests : EngineTest
     /// <summary>A car on the lift (engine bay or suspension ahead), the dismantling rig, a valuable wheel before the free camera and the hub it frees; enters dismantling.</summary>
     void Garage(bool lifted, bool needLifted = false, float weight = 12f)
     {
-        rig = T6.Player(r =>
+        rig = WorldScene.Player(r =>
         {
             r.GM.garageContentHolder.gameObject.AddComponent<VerticalLayoutGroup>();
             r.GM.carPartItemScripts.Add(LockerItem());
@@ -118,13 +118,13 @@ public class GarageTests : EngineTest
         {
             lift = new GameObject("Lift").AddComponent<Moveliftcar>();
             lift.isLifted = lifted;
-            CarEngine bay = T6.Ahead(rig, "Bay", "DismantleCar").AddComponent<CarEngine>();
+            CarEngine bay = WorldScene.Ahead(rig, "Bay", "DismantleCar").AddComponent<CarEngine>();
             bay.gameObject.AddComponent<HighlightEffect>();
             bay.engineName = "engine";
             bay.doorScript = new GameObject("Hood").AddComponent<Door>();
             bay.doorScript.isOpen = true;
             bay.liftScript = lift;
-            bay.suspensionPlane = T6.Ahead(rig, "Suspension", "CarSuspension").GetComponent<BoxCollider>();
+            bay.suspensionPlane = WorldScene.Ahead(rig, "Suspension", "CarSuspension").GetComponent<BoxCollider>();
             shop = new GameObject("Dismantle").AddComponent<CarDisassembly>();
             shop.FreeCam = new GameObject("FreeCam");
             shop.FreeCam.SetActive(false);
@@ -212,13 +212,13 @@ public class GarageTests : EngineTest
     public void TheLockerListsStoredPartsAndSellsThem()
     {
         SPrefs.SetInt("carpart_wheel_2", 1);
-        rig = T6.Player(r =>
+        rig = WorldScene.Player(r =>
         {
             r.GM.garageContentHolder.gameObject.AddComponent<VerticalLayoutGroup>();
             r.GM.carPartItemScripts.Add(LockerItem());
             r.PS.GarageLockerCanvas.AddComponent<Animator>();
             foreach (string n in new[] { "item_name", "Weight", "Value" }) Child<Text>(r.GM.SelectedGarageWindow, n);
-            T6.Ahead(r, "Locker", "GarageLocker").AddComponent<GarageLocker>().gameObject.AddComponent<HighlightEffect>();
+            WorldScene.Ahead(r, "Locker", "GarageLocker").AddComponent<GarageLocker>().gameObject.AddComponent<HighlightEffect>();
         }, session: true);
         Engine.Run(0.5f);
         Engine.Tap(KeyCode.E);

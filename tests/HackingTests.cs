@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 9.4-9.6: the hacking puzzle scene, started from an electric lock or the laptop at a security panel.</summary>
+/// <summary>The hacking puzzle scene, started from an electric lock or the laptop at a security panel.</summary>
 public class HackingTests : EngineTest
 {
     HackingPuzzleLoadLevel level;

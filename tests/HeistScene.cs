@@ -8,7 +8,7 @@ public static class Heist
 {
     public static readonly Vector3 Front = new Vector3(0f, 1.7f, 1.5f);
 
-    /// <summary>The player (fixture B with M's hints) facing Front; objects of <paramref name="before"/> update before the player's.</summary>
+    /// <summary>The player baseline with the lock types, the lock-damage animation and a skill manager, facing Front; objects of <paramref name="before"/> update before the player's.</summary>
     public static Rig Player(Action<Rig> setup = null, Action before = null)
     {
         if (before != null) Engine.Build(before);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 13.1-13.6: spotting and marking residents, mailbox cameras, casing residences, property triggers and tips.</summary>
+/// <summary>Spotting and marking residents, mailbox cameras, casing residences, property triggers and tips.</summary>
 public class IntelTests : EngineTest
 {
     static Rig Watching(System.Action<Rig> setup = null) => Town.Scene(r =>

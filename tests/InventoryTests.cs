@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 5.1-5.3: the inventory menu, dropping items and the storage box / locker.</summary>
+/// <summary>The inventory menu, dropping items and the storage box / locker.</summary>
 public class InventoryTests : EngineTest
 {
     [Fact]

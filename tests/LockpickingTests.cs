@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 8.1-8.6: pick, auto-pick, medium and rotation locks, key doors, padlocks.</summary>
+/// <summary>Pick, auto-pick, medium and rotation locks, key doors, padlocks.</summary>
 public class LockpickingTests : EngineTest
 {
     GalmeNixLockpickMaster master;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 6.1-6.3: pick up loot and money, carry and stow heavy items, pickpocket a resident.</summary>
+/// <summary>Pick up loot and money, carry and stow heavy items, pickpocket a resident.</summary>
 public class LootTests : EngineTest
 {
     static ItemID[] LootScene(Rig r, params int[] ids)

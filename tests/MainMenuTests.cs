@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Job 1.1: the main menu (first-run language page, new game, continue).</summary>
+/// <summary>The main menu (first-run language page, new game, continue).</summary>
 public class MainMenuTests : EngineTest
 {
     MainMenu Load()

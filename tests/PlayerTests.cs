@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Job 4.0: move and look around (the player's motor, mouse look and light detector).</summary>
+/// <summary>Move and look around (the player's motor, mouse look and light detector).</summary>
 public class PlayerTests : EngineTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 11.6-11.8, 11.10, 11.11: civilians, security cameras, gallery guards, the police response and getting caught.</summary>
+/// <summary>Civilians, security cameras, gallery guards, the police response and getting caught.</summary>
 public class PoliceTests : EngineTest
 {
     static GameObject Facing(string name, string tag, Vector3 pos)

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 17.1-17.6: XP and levels, the loot summary, skills, PC jobs, residence missions, the home computer.</summary>
+/// <summary>XP and levels, the loot summary, skills, PC jobs, residence missions, the home computer.</summary>
 public class ProgressionTests : EngineTest
 {
     [Fact]
@@ -12,7 +12,7 @@ public class ProgressionTests : EngineTest
     {
         SPrefs.SetInt("Reputation", 10);
         SPrefs.SetInt("CurrentLocation", 5);
-        Rig rig = T2.Session();
+        Rig rig = SessionScene.Session();
         Engine.Step();
         rig.PS.nextLevelPoints = 500f;
         rig.PS.currentXPPoints = 1100f;
@@ -43,13 +43,13 @@ public class ProgressionTests : EngineTest
     {
         SPrefs.SetInt("CurrentLocation", 5);
         SPrefs.SetInt("StealthRating", stealth);
-        Rig rig = T2.Session(r =>
+        Rig rig = SessionScene.Session(r =>
         {
             r.GM.stealth_rating_stars = Enumerable.Range(0, 5).Select(i => new GameObject("Star").AddComponent<Image>()).ToArray();
             r.GM.picked_item_button = Wiring.Wire(new GameObject("Row").AddComponent<Picked_Item_Panel_Button>()).gameObject;
             r.GM.picked_item_button.transform.SetParent(new GameObject("Rows").transform);
             r.GM.LevelUpCanvas.AddComponent<Animation>();
-            Level_Up_Popup popup = T2.Off<Level_Up_Popup>();
+            Level_Up_Popup popup = SessionScene.Off<Level_Up_Popup>();
             popup.PS = r.PS;
             popup.GM = r.GM;
             r.GM.Level_Up_Popup_2 = Wiring.Wire(popup).gameObject;
@@ -124,7 +124,7 @@ public class ProgressionTests : EngineTest
         {
             new GameObject("Skills") { tag = "SkillManager" }.AddComponent<Skill_Manager>().skills =
                 Enumerable.Range(0, 10).Select(i => new Skill_Instance { skill_name = "skill" + i, required_points = 1, required_level = 2 }).ToList();
-            page = T2.Off<SkillPage>();
+            page = SessionScene.Off<SkillPage>();
             page.PS = r.PS;
             Wiring.Wire(page);
             for (int i = 0; i < 10; i++)
@@ -180,7 +180,7 @@ public class ProgressionTests : EngineTest
             jobs = Wiring.Wire(new GameObject("Jobs") { tag = "JobManager" }.AddComponent<JobManager>());
             done = new GameObject("Done", typeof(Animation)) { tag = "job_complete_UI" };
             new GameObject("job_complete_name", typeof(Text)).transform.SetParent(done.transform);
-            offer = T2.Off<JobOffer>();
+            offer = SessionScene.Off<JobOffer>();
             Wiring.Wire(offer);
             offer.job_pref = "job_1";
             offer.jobOfferName = "deliver";
@@ -241,7 +241,7 @@ public class ProgressionTests : EngineTest
             house.residence_missions.Add(new Mission_Inventory { mission_description = "steal_tv", mission_pay = 300, mission_add_XP = 40, required_level = 1, required_number_complete = 2 });
             GameObject marker = new GameObject("Marker", typeof(SpriteRenderer)) { tag = "DiamondMarker" };
             marker.AddComponent<Diamond_Marker>();
-            card = T2.Off<Mission_UI_Object>();
+            card = SessionScene.Off<Mission_UI_Object>();
             card.gameObject.AddComponent<AudioSource>();
             card.Residence_Script = house;
             Wiring.Wire(card);
@@ -284,7 +284,7 @@ public class ProgressionTests : EngineTest
         UseComputer pc = null;
         Rig rig = Rig.Player(r =>
         {
-            T2.Hud(r);
+            SessionScene.Hud(r);
             r.GM.story_manager.currentStoryScript.can_use_PC = canUse;
             r.GM.timeOfDayReal = "21:30";
             r.PS.warningSpawner.textObject = new GameObject("Line", typeof(Animation));

@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityStandIn;
 
 /// <summary>
-/// The player baseline that every job starting in PlayerScript needs (JOBS.md fixture B): a player on a floor
+/// The player baseline that every job starting in PlayerScript needs: a player on a floor
 /// with its motor, mouse look and light detector, the main camera, the GameManager (present but not running:
 /// its Start would begin a location load) with its SaveGame, a DroneManager and a Pickpocket_Manager. Every
-/// other field is wired as a loaded scene would leave it, with what fixture B adds (the HUD's canvas groups,
+/// other field is wired as a loaded scene would leave it, with what every such job reads (the HUD's canvas groups,
 /// no vehicle, the hubs pointing at the player as their Start would); a test sets what its job reads.
 /// </summary>
 public class Rig

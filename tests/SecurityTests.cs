@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 9.1-9.3 and 9.7-9.9: safes, ATMs, the cable panel, the PDA hijack, security cameras, fuse boxes.</summary>
+/// <summary>Safes, ATMs, the cable panel, the PDA hijack, security cameras, fuse boxes.</summary>
 public class SecurityTests : EngineTest
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 2.1-2.3: boot at the saved location, travel, save and load.</summary>
+/// <summary>Boot at the saved location, travel, save and load.</summary>
 public class SessionTests : EngineTest
 {
     [Theory]
@@ -16,7 +16,7 @@ public class SessionTests : EngineTest
     public void BootLoadsTheSavedLocationAndEContinues(int loc, string scene, int light, float x)
     {
         SPrefs.SetInt("CurrentLocation", loc);
-        Rig rig = T2.Session(r =>
+        Rig rig = SessionScene.Session(r =>
         {
             r.GM.SpawnHideoutPlayer.position = new Vector3(2f, 1f, 0f);
             r.GM.SpawnPawnShopPlayer.position = new Vector3(3f, 1f, 0f);
@@ -47,10 +47,10 @@ public class SessionTests : EngineTest
     static Rig Travel(int loc, System.Action<Rig> setup = null)
     {
         SPrefs.SetInt("CurrentLocation", loc);
-        return T2.Session(r =>
+        return SessionScene.Session(r =>
         {
             r.GM.enabled = false;
-            T2.Hud(r);
+            SessionScene.Hud(r);
             r.PS.SelectionObjects = Rig.Objects(6, "Way");
             r.PS.SelectionObjects[4].AddComponent<UnityEngine.UI.Button>();
             r.GM.tips.TipNames = new[] { "n" };
@@ -115,7 +115,7 @@ public class SessionTests : EngineTest
         Rig rig = Travel(99, r =>
         {
             r.GM.enabled = true;
-            car = T2.Off<CarController>();
+            car = SessionScene.Off<CarController>();
             car.gameObject.AddComponent<Rigidbody>().isKinematic = true;
             car.is_player_car = ownCar;
             car.car_pref = "Car7";
@@ -141,12 +141,12 @@ public class SessionTests : EngineTest
 
     static Rig Saving(System.Action<Rig> setup = null)
     {
-        return T2.Session(r =>
+        return SessionScene.Session(r =>
         {
             r.GM.enabled = false;
             r.Save.enabled = true;
             r.Save.PlayerCar = r.GM.Car.transform;
-            T2.Inventory(r);
+            SessionScene.Inventory(r);
             setup?.Invoke(r);
         });
     }
@@ -193,7 +193,7 @@ public class SessionTests : EngineTest
         rig.GM.carDamagesValue = 30;
         rig.PS.moneyAm = 100;
         rig.PS.totalHoursPassed = 7;
-        rig.PS.droneManager.assigned_drone_script = T2.Off<ItemID>();
+        rig.PS.droneManager.assigned_drone_script = SessionScene.Off<ItemID>();
         rig.PS.droneManager.assigned_drone_script.item_ID = 12;
         rig.PS.isPoliceChase = true;
         rig.Save.SaveGame1();
@@ -223,13 +223,13 @@ public class SessionTests : EngineTest
         Rig rig = Saving(r =>
         {
             r.Save.save_when_player_enabled = true;
-            car = T2.Off<CarController>();
+            car = SessionScene.Off<CarController>();
             car.is_player_car = true;
             r.PS.current_vehicle = car;
             if (!heavy) return;
-            Pickupable item = T2.Off<Pickupable>("Safe");
+            Pickupable item = SessionScene.Off<Pickupable>("Safe");
             item.item_ID = 21;
-            item.itemScript = T2.Off<ItemID>();
+            item.itemScript = SessionScene.Off<ItemID>();
             item.itemScript.is_heavy = true;
             item.itemScript.items_list_script = Object.FindObjectOfType<Picked_Items_List>();
             car.heavyItem = item.transform;

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 1.2-1.8: the options page (graphics, controls, audio, language, stats, quit) and the axis rebind entry.</summary>
+/// <summary>The options page (graphics, controls, audio, language, stats, quit) and the axis rebind entry.</summary>
 public class SettingsTests : EngineTest
 {
     static readonly string[] EffectKeys = { "SSR", "Bloom", "CA", "MB", "SSAO" };

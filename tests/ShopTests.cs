@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 5.4-5.7: the pawn shop, the item shop, the BlackBay market and the stock market.</summary>
+/// <summary>The pawn shop, the item shop, the BlackBay market and the stock market.</summary>
 public class ShopTests : EngineTest
 {
     [Fact]

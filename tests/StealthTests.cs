@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 11.1-11.5, 11.9: stealth state, hiding, residents' routine and senses, break-ins, gas detector.</summary>
+/// <summary>Stealth state, hiding, residents' routine and senses, break-ins, gas detector.</summary>
 public class StealthTests : EngineTest
 {
     [Theory]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 3.1-3.7: story steps and phone calls, tutorials, notes, the intro exit, notices and tips.</summary>
+/// <summary>Story steps and phone calls, tutorials, notes, the intro exit, notices and tips.</summary>
 public class StoryTests : EngineTest
 {
     [Theory]
@@ -21,7 +21,7 @@ public class StoryTests : EngineTest
             hello = new GameObject("Hello").AddComponent<StorySequence>();
             bye = new GameObject("Bye").AddComponent<StorySequence>();
             StoryScript step = new StoryScript { story_description = "story1", save_story_on_start = true, on_story_begin_start_call = true, call_only_once = true, call_sequence = hello };
-            sm = T2.Story(r, new StoryScript { story_description = "story0" }, step);
+            sm = SessionScene.Story(r, new StoryScript { story_description = "story0" }, step);
             hello.Manager = bye.Manager = sm;
             hello.whatToSay = "hi";
             bye.whatToSay = "bye";
@@ -61,8 +61,8 @@ public class StoryTests : EngineTest
         t.all_tutorials.Add(new Tutorial_Object { tutorial_name = "tut_a" });
         t.all_tutorials.Add(new Tutorial_Object { tutorial_name = "tut_b" });
         r.PS.invScript.tutorial_script = t;
-        T2.Hud(r);
-        T2.Inventory(r);
+        SessionScene.Hud(r);
+        SessionScene.Inventory(r);
         return t;
     }
 
@@ -126,13 +126,13 @@ public class StoryTests : EngineTest
         StoryManager sm = null;
         Rig.Player(r =>
         {
-            sm = T2.Story(r, new StoryScript { story_description = step }, new StoryScript { story_description = "story6" });
-            pc = T2.Off<Tutorial_PC>();
+            sm = SessionScene.Story(r, new StoryScript { story_description = step }, new StoryScript { story_description = "story6" });
+            pc = SessionScene.Off<Tutorial_PC>();
             pc.story_manager = sm;
             pc.transform_computer = new GameObject("Screen").AddComponent<RectTransform>();
             Wiring.Wire(pc);
             pc.allButtonsUp = new[] { 0, 1, 2 }.Select(i => new GameObject("Up" + i).AddComponent<Button>()).ToArray();
-            pc.buyTipsTut = new[] { 0, 1, 2, 3 }.Select(i => T2.Off<BuyTip>()).ToArray();
+            pc.buyTipsTut = new[] { 0, 1, 2, 3 }.Select(i => SessionScene.Off<BuyTip>()).ToArray();
             pc.buyCrowbarTutString = "crowbar";
             pc.buyTipsTutString = "tips";
             pc.CheckBlackBayString = "blackbay";
@@ -172,7 +172,7 @@ public class StoryTests : EngineTest
         IntroCheckStatus intro = null;
         Rig.Player(r =>
         {
-            T2.Off<ItemID>().transform.SetParent(r.PS.itemIDsHolder);
+            SessionScene.Off<ItemID>().transform.SetParent(r.PS.itemIDsHolder);
             r.GM.valueDroneTextObj.AddComponent<TMPro.TextMeshPro>();
             intro = new GameObject("Intro").AddComponent<IntroCheckStatus>();
             intro.VaseObj = new GameObject("Vase");
@@ -198,7 +198,7 @@ public class StoryTests : EngineTest
         Side_Info_Spawner spawner = null;
         Rig rig = Rig.Player(r =>
         {
-            Side_Info_Object notice = T2.Off<Side_Info_Object>("Notice");
+            Side_Info_Object notice = SessionScene.Off<Side_Info_Object>("Notice");
             Wiring.Wire(notice);
             AnimationClip clip = new AnimationClip { name = "show" };
             clip.SetCurve("", typeof(Transform), "x", AnimationCurve.Linear(0f, 0f, 1f, 1f));
@@ -253,7 +253,7 @@ public class StoryTests : EngineTest
         RobTips_Manager rob = null;
         Rig.Player(r =>
         {
-            tips = T2.Off<Tips>();
+            tips = SessionScene.Off<Tips>();
             Wiring.Wire(tips);
             tips.TipNames = new[] { "n0", "n1", "n2" };
             tips.TipContents = new[] { "c0", "c1", "c2" };

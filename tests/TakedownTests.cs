@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 12.1-12.5: melee, sleeping gas, knocking out residents, meat for dogs, throwing bricks.</summary>
+/// <summary>Melee, sleeping gas, knocking out residents, meat for dogs, throwing bricks.</summary>
 public class TakedownTests : EngineTest
 {
     static T Ahead<T>(string name, float z, string tag = "Untagged") where T : Component

@@ -16,7 +16,7 @@ public class TimeTests : EngineTest
     [InlineData(12, 0, "12:00", false)]
     public void TheSkyClockGivesTheTimeAndCarLights(int hour, int minute, string text, bool lights)
     {
-        Rig rig = T6.Player(session: true);
+        Rig rig = WorldScene.Player(session: true);
         SetClock(rig, hour, minute);
         Engine.Step();
         Assert.Equal(hour, rig.GM.currentHour);
@@ -28,7 +28,7 @@ public class TimeTests : EngineTest
     [Fact]
     public void NightLightsFogAndShadowsFollowTheHour()
     {
-        Rig rig = T6.Player(session: true);
+        Rig rig = WorldScene.Player(session: true);
         SetClock(rig, 21);
         Light sun = null;
         GameObject lamp = null;
@@ -69,7 +69,7 @@ public class TimeTests : EngineTest
     [Fact]
     public void SleepingInBedPassesTimeToTheChosenHour()
     {
-        Rig rig = T6.Player(r =>
+        Rig rig = WorldScene.Player(r =>
         {
             r.GM.sky_module.gameObject.SetActive(true);
         }, session: true);
@@ -77,7 +77,7 @@ public class TimeTests : EngineTest
         Bed bed = null;
         PassTime pass = Engine.Build(() =>
         {
-            bed = Wiring.Wire(T6.Ahead(rig, "Bed", "Bed").AddComponent<Bed>());
+            bed = Wiring.Wire(WorldScene.Ahead(rig, "Bed", "Bed").AddComponent<Bed>());
             bed.Lay1Pos.position = new Vector3(0f, 1.2f, 2f);
             bed.Lay2Pos.position = new Vector3(0f, 1.2f, 3f);
             bed.StandPoint.position = new Vector3(1f, 1f, 0f);
@@ -120,7 +120,7 @@ public class TimeTests : EngineTest
     [Fact]
     public void SpaceInTheCarAtAParkingLotOpensPassTime()
     {
-        Rig rig = T6.Player(r =>
+        Rig rig = WorldScene.Player(r =>
         {
             GameObject seat = new GameObject("Car");
             seat.SetActive(false);
@@ -131,10 +131,10 @@ public class TimeTests : EngineTest
         PassTime pass = Engine.Build(() =>
         {
             prompt = new GameObject("PASS TIME PROMPT").AddComponent<CanvasGroup>();
-            GameObject lot = T6.Point(0f, 1f, 20f).gameObject;
+            GameObject lot = WorldScene.Point(0f, 1f, 20f).gameObject;
             lot.AddComponent<BoxCollider>().isTrigger = true;
-            lot.AddComponent<Parking>().cam_pos = T6.Point(0f, 5f, 20f);
-            GameObject car = T6.Point(0f, 1f, 20f).gameObject;
+            lot.AddComponent<Parking>().cam_pos = WorldScene.Point(0f, 5f, 20f);
+            GameObject car = WorldScene.Point(0f, 1f, 20f).gameObject;
             car.tag = "PlayerCarTrigger";
             car.AddComponent<BoxCollider>();
             car.AddComponent<Rigidbody>().isKinematic = true;
@@ -153,7 +153,7 @@ public class TimeTests : EngineTest
     [Fact]
     public void RainAndWindPlayOutdoorsAndSoftenIndoors()
     {
-        Rig rig = T6.Player(session: true);
+        Rig rig = WorldScene.Player(session: true);
         SetClock(rig, 12);
         RainManager rain = null;
         Nature_Ambient_Manager nature = null;
@@ -165,7 +165,7 @@ public class TimeTests : EngineTest
             nature = Wiring.Wire(new GameObject("Nature").AddComponent<Nature_Ambient_Manager>());
             foreach (AudioSource a in new[] { rain.normalRainSource, rain.insideRainSource, rain.normalWindSource, rain.insideWindSource, nature.daySound, nature.nightSound })
                 a.volume = 0f;
-            GameObject house = T6.Point(0f, 1f, 30f).gameObject;
+            GameObject house = WorldScene.Point(0f, 1f, 30f).gameObject;
             house.AddComponent<BoxCollider>().size = new Vector3(10f, 4f, 10f);
             house.GetComponent<BoxCollider>().isTrigger = true;
             house.AddComponent<IsInBuilding>().activateReverb = true;
@@ -210,7 +210,7 @@ public class TimeTests : EngineTest
     [Fact]
     public void BlindsCloseAtNightOpenByDayAndStayOpenOnceDisabled()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         SetClock(rig, 22);
         Window_Blinds blinds = Engine.Build(() =>
         {
@@ -218,8 +218,8 @@ public class TimeTests : EngineTest
             b.window = new GameObject("Window").AddComponent<Door>();
             b.window.tag = "Window";
             b.blinds_anim = b.gameObject.AddComponent<Animation>();
-            T6.Clip(b.blinds_anim, "blinds closed");
-            T6.Clip(b.blinds_anim, "blinds open");
+            WorldScene.Clip(b.blinds_anim, "blinds closed");
+            WorldScene.Clip(b.blinds_anim, "blinds open");
             return b;
         });
         Engine.Run(2.1f);
@@ -242,10 +242,10 @@ public class TimeTests : EngineTest
     [Fact]
     public void TheHideoutRadioSwitchesAndDucksForThePcAndPhone()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         HideoutRadio radio = Engine.Build(() =>
         {
-            HideoutRadio r = Wiring.Wire(T6.Ahead(rig, "Radio", "HideoutRadio").AddComponent<HideoutRadio>());
+            HideoutRadio r = Wiring.Wire(WorldScene.Ahead(rig, "Radio", "HideoutRadio").AddComponent<HideoutRadio>());
             r.randomClips = new[] { AudioClip.Create("SongA", 441000, 1, 44100, false), AudioClip.Create("SongB", 441000, 1, 44100, false) };
             r.gameObject.AddComponent<HighlightPlus.HighlightEffect>();
             return r;
@@ -272,12 +272,12 @@ public class TimeTests : EngineTest
     [Fact]
     public void TheHeistBoardSaysHeistsAreUnavailable()
     {
-        Rig rig = T6.Player(r =>
+        Rig rig = WorldScene.Player(r =>
         {
             r.PS.warningSpawner.gameObject.SetActive(true);
             r.PS.warningSpawner.textObject.AddComponent<Animation>();
             r.PS.warningSpawner.textObject.AddComponent<UnityEngine.UI.Text>();
-            T6.Ahead(r, "Board", "HeistBoard");
+            WorldScene.Ahead(r, "Board", "HeistBoard");
         });
         Engine.Run(0.5f);
         Engine.Tap(KeyCode.E);

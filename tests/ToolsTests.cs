@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 4.1-4.7: choose the held tool, flashlight, binoculars, peeking, hiding the HUD, night vision, controls help.</summary>
+/// <summary>Choose the held tool, flashlight, binoculars, peeking, hiding the HUD, night vision, controls help.</summary>
 public class ToolsTests : EngineTest
 {
     static UltimateRadialButton Button(UltimateRadialMenu menu, string name, UnityAction select)

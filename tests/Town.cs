@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Object = UnityEngine.Object;
 
-/// <summary>The stealth, police and intel jobs' shared scene: fixture B with a police manager, a warning spawner and residents.</summary>
+/// <summary>The stealth, police and intel jobs' shared scene: the player baseline with a police manager, a warning spawner and residents.</summary>
 public static class Town
 {
     public static Rig Scene(Action<Rig> setup = null)

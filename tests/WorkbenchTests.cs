@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
-/// <summary>Jobs 7.1-7.3: the jewellery bench, the cardboard box and the electronics hacking laptop.</summary>
+/// <summary>The jewellery bench, the cardboard box and the electronics hacking laptop.</summary>
 public class WorkbenchTests : EngineTest
 {
     ItemID bracelet, gems;

@@ -7,7 +7,7 @@ public class WorldTests : EngineTest
 {
     static Door Door(Rig rig) => Engine.Build(() =>
     {
-        Door d = T6.Ahead(rig, "Door", "Door").AddComponent<Door>();
+        Door d = WorldScene.Ahead(rig, "Door", "Door").AddComponent<Door>();
         d.gameObject.AddComponent<AudioSource>();
         d.isWoodenDoor = d.rotateOpen = true;
         d.OpenRot = new Quaternion(0f, 90f, 0f, 0f);
@@ -17,7 +17,7 @@ public class WorldTests : EngineTest
     [Fact]
     public void TapSwingsADoorOpenAndShut()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         Door door = Door(rig);
         Engine.Run(0.5f);
         Engine.Tap(KeyCode.E);
@@ -34,7 +34,7 @@ public class WorldTests : EngineTest
     [Fact]
     public void HoldCreepsADoorQuietlyAndLettingGoIsLoud()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         Door door = Door(rig);
         Engine.Run(0.5f);
         Engine.SetKey(KeyCode.E, true);
@@ -72,11 +72,11 @@ public class WorldTests : EngineTest
             w.rotation_script.minigameCam.transform.position = Vector3.back;
             return w;
         });
-        Rig r = rig = T6.Player(x => x.PS.ControlsObjects = Rig.Objects(13));
+        Rig r = rig = WorldScene.Player(x => x.PS.ControlsObjects = Rig.Objects(13));
         window = Engine.Build(() =>
         {
-            T6.Prompts(r.PS.WindowCutInfo, prompts);
-            GameObject glass = T6.Ahead(r, "Window", "Window");
+            WorldScene.Prompts(r.PS.WindowCutInfo, prompts);
+            GameObject glass = WorldScene.Ahead(r, "Window", "Window");
             glass.AddComponent<Door>().enabled = false;
             LockedWindow lw = glass.AddComponent<LockedWindow>();
             lw.Windows = Rig.Objects(1, "Pane");
@@ -118,7 +118,7 @@ public class WorldTests : EngineTest
         WindowOpenMaster wom = Window(1, out Rig rig, out LockedWindow lw);
         Engine.Tap(KeyCode.E);
         Assert.False(wom.CamObj.activeSelf);
-        Engine.Build(() => T6.Prompts(rig.PS.WindowCutInfo, 1));
+        Engine.Build(() => WorldScene.Prompts(rig.PS.WindowCutInfo, 1));
         Engine.Tap(KeyCode.E);
         Assert.True(wom.CamObj.activeSelf);
         Engine.Tap(KeyCode.Escape);
@@ -131,19 +131,19 @@ public class WorldTests : EngineTest
     [Fact]
     public void ClimbingInThroughAWindowCarriesACrouchedPlayerInside()
     {
-        Rig rig = T6.Player(r =>
+        Rig rig = WorldScene.Player(r =>
         {
             r.PS.EnterWindowInfo.AddComponent<UnityEngine.UI.Image>();
-            T6.Clip(r.PS.CamAnim, "ClimbWindow");
-            T6.Clip(r.PS.fovAnim, "EnterWindowFOV");
+            WorldScene.Clip(r.PS.CamAnim, "ClimbWindow");
+            WorldScene.Clip(r.PS.fovAnim, "EnterWindowFOV");
         });
         Engine.Tap(KeyCode.LeftControl);
         Engine.Run(0.5f);
         Engine.Build(() =>
         {
-            WindowUse w = T6.Ahead(rig, "Sill", "WindowEnter", 0.5f).AddComponent<WindowUse>();
-            w.Move1 = T6.Point(0f, 1.5f, 1f);
-            w.Move2 = T6.Point(0f, 1f, 3f);
+            WindowUse w = WorldScene.Ahead(rig, "Sill", "WindowEnter", 0.5f).AddComponent<WindowUse>();
+            w.Move1 = WorldScene.Point(0f, 1.5f, 1f);
+            w.Move2 = WorldScene.Point(0f, 1f, 3f);
             w.MovementSound = new AudioClip[0];
         });
         Engine.Step(2);
@@ -163,16 +163,16 @@ public class WorldTests : EngineTest
     [InlineData(true)]
     public void IvyNeedsItsToolButALadderIsAlwaysClimbable(bool ladder)
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         Engine.Tap(KeyCode.LeftControl);
         Engine.Build(() =>
         {
-            ClimbIvy c = T6.Ahead(rig, "Ivy", "Ivy_Climb").AddComponent<ClimbIvy>();
+            ClimbIvy c = WorldScene.Ahead(rig, "Ivy", "Ivy_Climb").AddComponent<ClimbIvy>();
             c.is_ladder = ladder;
             c.addToRotate = 90f;
-            c.Move1 = T6.Point(0f, 2f, 1f);
-            c.Move2 = T6.Point(0f, 3f, 1.2f);
-            c.Move3 = T6.Point(0f, 3f, 2.5f);
+            c.Move1 = WorldScene.Point(0f, 2f, 1f);
+            c.Move2 = WorldScene.Point(0f, 3f, 1.2f);
+            c.Move3 = WorldScene.Point(0f, 3f, 2.5f);
         });
         Engine.Run(0.5f);
         Assert.Equal(!ladder, rig.PS.ClimbInfoReq.activeSelf);
@@ -180,7 +180,7 @@ public class WorldTests : EngineTest
         {
             Engine.Tap(KeyCode.E);
             Assert.True(rig.PMB.enabled);
-            Engine.Build(() => T6.Prompts(rig.PS.ClimbInfo, 1));
+            Engine.Build(() => WorldScene.Prompts(rig.PS.ClimbInfo, 1));
         }
         Engine.Tap(KeyCode.E);
         Assert.False(rig.PMB.enabled || rig.PCB.enabled || rig.PMB.isCrouching);
@@ -196,7 +196,7 @@ public class WorldTests : EngineTest
     [InlineData(false)]
     public void TheBlowtorchWeldsOpenAVanDoorOrAWeldDoor(bool van)
     {
-        Rig rig = T6.Player(r =>
+        Rig rig = WorldScene.Player(r =>
         {
             GameObject torch = r.PS.blowtorchObject;
             torch.SetActive(false);
@@ -212,11 +212,11 @@ public class WorldTests : EngineTest
         WeldDoor weld = null;
         GameObject door = Engine.Build(() =>
         {
-            GameObject d = T6.Ahead(rig, "VanDoor", van ? "CourierCarDoor" : "WeldDoor");
+            GameObject d = WorldScene.Ahead(rig, "VanDoor", van ? "CourierCarDoor" : "WeldDoor");
             if (!van)
             {
                 weld = d.AddComponent<WeldDoor>();
-                weld.Doors_To_Unlock = new[] { T6.Point(0f, 0f, 5f) };
+                weld.Doors_To_Unlock = new[] { WorldScene.Point(0f, 0f, 5f) };
                 weld.indicator = new GameObject("Indicator");
                 return d;
             }
@@ -255,16 +255,16 @@ public class WorldTests : EngineTest
     [Fact]
     public void AGateSwitchOpensAndClosesEveryGate()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         Gate swing = null, slide = null;
         GateSwitch sw = Engine.Build(() =>
         {
-            GateSwitch g = T6.Ahead(rig, "Switch", "GateSwitch").AddComponent<GateSwitch>();
+            GateSwitch g = WorldScene.Ahead(rig, "Switch", "GateSwitch").AddComponent<GateSwitch>();
             g.switchSound = g.gameObject.AddComponent<AudioSource>();
             swing = new GameObject("Swing").AddComponent<Gate>();
             swing.rotateIfOpen = true;
             swing.RotationOpen = new Vector3(0f, 90f, 0f);
-            slide = T6.Point(10f, 0f, 0f).gameObject.AddComponent<Gate>();
+            slide = WorldScene.Point(10f, 0f, 0f).gameObject.AddComponent<Gate>();
             slide.moveIfOpen = true;
             slide.PositionOpen = new Vector3(14f, 0f, 0f);
             g.GateScripts = new[] { swing, slide };
@@ -290,7 +290,7 @@ public class WorldTests : EngineTest
         Light l = null;
         LightSwitch s = Engine.Build(() =>
         {
-            LightSwitch ls = Wiring.Wire(T6.Ahead(rig, "LightSwitch").AddComponent<LightSwitch>());
+            LightSwitch ls = Wiring.Wire(WorldScene.Ahead(rig, "LightSwitch").AddComponent<LightSwitch>());
             ls.gameObject.AddComponent<AudioSource>().clip = AudioClip.Create("Click", 4410, 1, 44100, false);
             l = new GameObject("Lamp").AddComponent<Light>();
             l.intensity = 3f;
@@ -308,7 +308,7 @@ public class WorldTests : EngineTest
     [InlineData(false, 1f)]
     public void ALightSwitchLightsTheRoomBrighterAtNight(bool night, float intensity)
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         rig.GM.car_lights_on = night;
         LightSwitch sw = Lamp(rig, out Light light);
         Assert.False(light.gameObject.activeSelf);
@@ -328,16 +328,16 @@ public class WorldTests : EngineTest
     [Fact]
     public void AnAwakeNpcLightsTheRoomAtNightUntilThePowerGoesOut()
     {
-        Rig rig = T6.Player();
+        Rig rig = WorldScene.Player();
         rig.GM.car_lights_on = true;
         LightSwitch sw = Lamp(rig, out Light light);
         GameObject npc = Engine.Build(() =>
         {
-            GameObject room = T6.Point(20f, 1f, 20f).gameObject;
+            GameObject room = WorldScene.Point(20f, 1f, 20f).gameObject;
             room.AddComponent<BoxCollider>().isTrigger = true;
             room.AddComponent<Light_Trigger>().ai_list = new System.Collections.Generic.List<AI>();
             room.GetComponent<Light_Trigger>().switch_script = sw;
-            GameObject n = T6.Point(30f, 1f, 30f).gameObject;
+            GameObject n = WorldScene.Point(30f, 1f, 30f).gameObject;
             n.tag = "NPC";
             n.AddComponent<BoxCollider>();
             n.AddComponent<Rigidbody>().isKinematic = true;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
-/// <summary>Scenes shared by helper T2's tests (session, story, progression).</summary>
-public static class T2
+/// <summary>Scenes shared by the session, story and progression tests.</summary>
+public static class SessionScene
 {
     public static Rig Session(System.Action<Rig> setup = null)
     {

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 using UnityStandIn;
 
-/// <summary>T6 helpers: the player rig as its scene leaves it, objects in the player's view, prompts and clips.</summary>
-public static class T6
+/// <summary>The player rig as its scene leaves it, objects in the player's view, prompts and clips.</summary>
+public static class WorldScene
 {
     /// <summary>The rig as its scene leaves it (interact mask open, no vehicle, hidden UI); a session runs the GameManager at a location that loads nothing.</summary>
     public static Rig Player(Action<Rig> setup = null, bool session = false)
