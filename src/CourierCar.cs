@@ -107,18 +107,18 @@ public class CourierCar : MonoBehaviour
         // with a large force.
         if (collision.transform.GetComponent<Rigidbody>())
         {
-            Rigidbody rRRR = collision.transform.GetComponent<Rigidbody>();
+            Rigidbody hitBody = collision.transform.GetComponent<Rigidbody>();
 
-            if (rRRR.isKinematic)
+            if (hitBody.isKinematic)
             {
-                rRRR.isKinematic = false;
+                hitBody.isKinematic = false;
             }
 
             if (collision.gameObject.GetComponent<SCC_Inputs>())
             {
                 collision.gameObject.GetComponent<SCC_Inputs>().wasHit = true;
             }
-            rRRR.AddForce(transform.forward * 100000);
+            hitBody.AddForce(transform.forward * 100000);
         }
     }
 
@@ -309,15 +309,13 @@ public class CourierCar : MonoBehaviour
                 if (clip_play_timer <= 0)
                 {
                     clip_play_timer = Random.Range(3, 8);
-                    int rr = Random.Range(0, clips_honk.Length);
-                    misc_source.PlayOneShot(clips_honk[rr]);
+                    misc_source.PlayOneShot(clips_honk[Random.Range(0, clips_honk.Length)]);
                 }
 
                 if (clip_play_timer2 <= 0)
                 {
                     clip_play_timer2 = Random.Range(3, 10);
-                    int rrr = Random.Range(0, clips_male.Length);
-                    misc_source.PlayOneShot(clips_male[rrr]);
+                    misc_source.PlayOneShot(clips_male[Random.Range(0, clips_male.Length)]);
                 }
             }
 

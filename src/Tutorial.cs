@@ -62,8 +62,8 @@ public class Tutorial : MonoBehaviour
         
         // Shows the key bound to "open_tutorial" in the popup text, so it follows the player's
         // remapping.
-        var fest = ReInput.players.GetPlayer(0).controllers.maps.GetFirstElementMapWithAction("open_tutorial",true)?.elementIdentifierName;
-        new_tutorial_txt.text = Manager.GetText("new_tutorial") + " ["+fest+"]" ;
+        var tutorial_key = ReInput.players.GetPlayer(0).controllers.maps.GetFirstElementMapWithAction("open_tutorial",true)?.elementIdentifierName;
+        new_tutorial_txt.text = Manager.GetText("new_tutorial") + " ["+tutorial_key+"]" ;
     }
 
     /// <summary>
