@@ -212,7 +212,7 @@ public class CopCar : MonoBehaviour
                         drivingToScene = false;
                         spawnTimer = 0;
                         policeManSpawn = true;
-                        GameObject police = Instantiate(Policeman, spawnPoliceManPos.transform.position, spawnPoliceManPos.rotation) as GameObject;
+                        GameObject police = Instantiate(Policeman, spawnPoliceManPos.transform.position, spawnPoliceManPos.rotation);
                         // The car reference, return position and mask are set before SetActive and
                         // StartCheckOut run.
                         police.GetComponent<PolicemanAI>().MyCar = transform.gameObject;

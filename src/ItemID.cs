@@ -196,7 +196,7 @@ public class ItemID : MonoBehaviour
             if (!add_anyXP)
                 addCurrency = 0;
 
-            int addCurrencyInt = (int)Mathf.RoundToInt(addCurrency);
+            int addCurrencyInt = Mathf.RoundToInt(addCurrency);
 
             if (addCurrency > 0)
                 items_list_script.AddNewItem(object_name, addCurrencyInt, item_ID, is10XP, item_name);

@@ -77,7 +77,7 @@ public class LockedWindow : MonoBehaviour
 
             // Spawns the damaged glass prefab with the intact pane's position, rotation and scale,
             // so the two line up.
-            GameObject damaged_window = (GameObject)Instantiate(Windows[1], Windows[0].transform.position, Windows[0].transform.rotation);
+            GameObject damaged_window = Instantiate(Windows[1], Windows[0].transform.position, Windows[0].transform.rotation);
             damaged_window.transform.localScale = Windows[0].transform.localScale;
 
             // Residents are alerted through the player when the player is inside this residence.

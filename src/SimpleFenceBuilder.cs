@@ -505,7 +505,7 @@ void FollowSlope(GameObject obj, SimpleFenceBuilderAssets._primaryAxis Axis, Vec
 void CreatePost(Vector3 postPosition) {	
 	if(sfb.FencePostObject == null)
 		return;
-	GameObject post = Instantiate(sfb.FencePostObject, fencePosition, Quaternion.AngleAxis(fenceRotation, Vector3.up)) as GameObject;
+	GameObject post = Instantiate(sfb.FencePostObject, fencePosition, Quaternion.AngleAxis(fenceRotation, Vector3.up));
 	post.transform.parent = transform;
 	// With chaining on, each piece is parented to the one before, so moving or deleting one piece
 	// carries everything after it.
@@ -522,7 +522,7 @@ void CreatePost(Vector3 postPosition) {
 GameObject CreateFence(GameObject obj, Vector3 pos, float rot, SimpleFenceBuilderAssets._primaryAxis Axis) {
 	if (Axis == SimpleFenceBuilderAssets._primaryAxis.xAxis)
 		rot -= 90f;
-	return Instantiate(obj, pos, Quaternion.AngleAxis(rot, Vector3.up)) as GameObject;
+	return Instantiate(obj, pos, Quaternion.AngleAxis(rot, Vector3.up));
 }
 void CreateAndPositionFence(SimpleFenceBuilderAssets.Fences FenceToPlace, bool GapCheck) {
 	// see if we need to create a post prior to the fence
