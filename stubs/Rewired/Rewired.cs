@@ -64,32 +64,32 @@ namespace Rewired
             public string Axis;
         }
 
-        static Binding K(KeyCode positive, KeyCode negative = KeyCode.None) { return new Binding { Positive = positive, Negative = negative }; }
+        static Binding Key(KeyCode positive, KeyCode negative = KeyCode.None) { return new Binding { Positive = positive, Negative = negative }; }
 
         /// <summary>The default map. Raw keys the game also reads itself (E, Tab, A/D in minigames, Mouse2 on cameras) are
         /// used only where the game means the same press.</summary>
         static readonly Dictionary<string, Binding> s_Map = new Dictionary<string, Binding>
         {
-            { "interact", K(KeyCode.E) },
-            { "use_item", K(KeyCode.Mouse0) },
-            { "open_inv", K(KeyCode.Tab) },
-            { "quick_select", K(KeyCode.Q) },
-            { "activate_peak", K(KeyCode.LeftAlt) },
-            { "mark_npc", K(KeyCode.Mouse2) },
-            { "hide_UI", K(KeyCode.F1) },
-            { "flashlight", K(KeyCode.F) },
-            { "flashlight_mode", K(KeyCode.V) },
-            { "rotate_lock", K(KeyCode.Mouse1) },
-            { "lock_pin", K(KeyCode.Space) },
-            { "rotate_left", K(KeyCode.A) },
-            { "rotate_right", K(KeyCode.D) },
-            { "change_view", K(KeyCode.C) },
-            { "change_song", K(KeyCode.N) },
-            { "activate_drone", K(KeyCode.B) },
-            { "cancel_phone", K(KeyCode.R) },
-            { "open_tutorial", K(KeyCode.T) },
-            { "peaking", K(KeyCode.Z, KeyCode.X) },
-            { "left_right", K(KeyCode.D, KeyCode.A) },
+            { "interact", Key(KeyCode.E) },
+            { "use_item", Key(KeyCode.Mouse0) },
+            { "open_inv", Key(KeyCode.Tab) },
+            { "quick_select", Key(KeyCode.Q) },
+            { "activate_peak", Key(KeyCode.LeftAlt) },
+            { "mark_npc", Key(KeyCode.Mouse2) },
+            { "hide_UI", Key(KeyCode.F1) },
+            { "flashlight", Key(KeyCode.F) },
+            { "flashlight_mode", Key(KeyCode.V) },
+            { "rotate_lock", Key(KeyCode.Mouse1) },
+            { "lock_pin", Key(KeyCode.Space) },
+            { "rotate_left", Key(KeyCode.A) },
+            { "rotate_right", Key(KeyCode.D) },
+            { "change_view", Key(KeyCode.C) },
+            { "change_song", Key(KeyCode.N) },
+            { "activate_drone", Key(KeyCode.B) },
+            { "cancel_phone", Key(KeyCode.R) },
+            { "open_tutorial", Key(KeyCode.T) },
+            { "peaking", Key(KeyCode.Z, KeyCode.X) },
+            { "left_right", Key(KeyCode.D, KeyCode.A) },
             { "look_left_right", new Binding { Axis = "Mouse X" } },
             { "look_up_down", new Binding { Axis = "Mouse Y" } },
         };
