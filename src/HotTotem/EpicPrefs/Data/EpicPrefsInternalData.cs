@@ -108,6 +108,7 @@ namespace HotTotem.EpicPrefs.Data
                     }
 
                     ChecksumE = externalData.ChecksumE;
+                    SaveInternalData();
                 }
 
                 if (externalData.ChecksumNE != ChecksumNE)
@@ -133,6 +134,7 @@ namespace HotTotem.EpicPrefs.Data
                     }
 
                     ChecksumNE = externalData.ChecksumNE;
+                    SaveInternalData();
                 }
 
                 if (externalData.ChecksumIV != ChecksumIV)
@@ -156,8 +158,8 @@ namespace HotTotem.EpicPrefs.Data
 
                     }
                     ChecksumIV = externalData.ChecksumIV;
+                    SaveInternalData();
                 }
-                SaveInternalData();
             }
         }
 
