@@ -571,8 +571,8 @@ public class GameManager : MonoBehaviour
 
         CheckStory();
 
-        // Location codes: -1 intro gallery, 0 hideout, 1 Verwood, 2 pawn shop, 3 garage, 99 demo
-        // map. Code 98 set by SelectOffice has no branch here.
+        // Location codes: -1 intro gallery, 0 hideout, 1 Verwood, 2 pawn shop, 3 garage, 98 office,
+        // 99 demo map.
         currentLoc = SPrefs.GetInt("CurrentLocation");
 
         if (currentLoc == -1)
@@ -664,6 +664,15 @@ public class GameManager : MonoBehaviour
 
             Car.transform.position = SpawnGarageCar.transform.position;
             Car.transform.rotation = SpawnGarageCar.transform.rotation;
+            PS.isHome = false;
+        }
+
+        if (currentLoc == 98)
+        {
+            StartCoroutine(LoadNewSceneAsync("Office"));
+
+            Player.transform.position = SpawnOfficePlayer.transform.position;
+            Player.transform.rotation = SpawnOfficePlayer.transform.rotation;
             PS.isHome = false;
         }
 

@@ -86,7 +86,7 @@ public static class HandsRig
         r.GM.load_random_BGs = new Sprite[1];
         r.GM.story_manager.gameObject.SetActive(true);
         r.GM.story_manager.story_scripts.Add(r.GM.story_manager.currentStoryScript);
-        SPrefs.SetInt("CurrentLocation", 98);
+        SPrefs.SetInt("CurrentLocation", 5);
     }
 
     public static void Continue()

@@ -13,6 +13,7 @@ public class SessionTests : EngineTest
     [InlineData(1, "Verwood", 1, 4f)]
     [InlineData(3, "DisassemblyCar", -1, 5f)]
     [InlineData(-1, "GalleryIntro", -1, 0f)]
+    [InlineData(98, "Office", -1, 6f)]
     public void BootLoadsTheSavedLocationAndEContinues(int loc, string scene, int light, float x)
     {
         SPrefs.SetInt("CurrentLocation", loc);
@@ -22,8 +23,9 @@ public class SessionTests : EngineTest
             r.GM.SpawnPawnShopPlayer.position = new Vector3(3f, 1f, 0f);
             r.GM.SpawnVerwoodPlayer.position = new Vector3(4f, 1f, 0f);
             r.GM.SpawnGaragePlayer.position = new Vector3(5f, 1f, 0f);
+            r.GM.SpawnOfficePlayer.position = new Vector3(6f, 1f, 0f);
             r.GM.pressEtoContinue.SetActive(false);
-            foreach (Transform t in new[] { r.GM.SpawnHideoutPlayer, r.GM.SpawnPawnShopPlayer, r.GM.SpawnVerwoodPlayer, r.GM.SpawnGaragePlayer }) t.Rotate(0f, 180f, 0f);
+            foreach (Transform t in new[] { r.GM.SpawnHideoutPlayer, r.GM.SpawnPawnShopPlayer, r.GM.SpawnVerwoodPlayer, r.GM.SpawnGaragePlayer, r.GM.SpawnOfficePlayer }) t.Rotate(0f, 180f, 0f);
         });
         Engine.Step();
         Assert.Equal(x, rig.PS.transform.position.x);

@@ -14,7 +14,7 @@ public static class WorldScene
             r.PS.GarageLockerCanvas.SetActive(false);
             if (session)
             {
-                SPrefs.SetInt("CurrentLocation", 98);
+                SPrefs.SetInt("CurrentLocation", 5);
                 r.GM.enabled = true;
                 r.GM.load_random_BGs = new Sprite[1];
                 r.GM.pressEtoContinue.SetActive(false);
