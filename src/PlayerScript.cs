@@ -1688,8 +1688,11 @@ public class PlayerScript : MonoBehaviour
     {
         if (GM.loaded_map_name != "Demo Map")
         {
-            DisableTownSelection(true);
-            current_vehicle.ExitCarImmidiately();
+            DisableTownSelection(current_vehicle != null);
+            if (current_vehicle != null)
+            {
+                current_vehicle.ExitCarImmidiately();
+            }
         }
         else
         {

@@ -141,6 +141,20 @@ public class SessionTests : EngineTest
         Assert.Equal(5f, car.transform.position.x, 1);
     }
 
+    [Fact]
+    public void GoingBackOnFootOutsideTheDemoMapGivesBackTheControls()
+    {
+        Rig rig = Travel(1);
+        rig.PS.OpenTownSelectionNoDelay();
+        Engine.Step(2);
+        Assert.True(rig.PS.TownSelection.activeSelf);
+        rig.PMB.enabled = rig.PCB.enabled = false;
+        rig.PS.GoBack_InCar();
+        Assert.False(rig.PS.TownSelection.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(rig.PMB.enabled && rig.PCB.enabled);
+    }
+
     static Rig Saving(System.Action<Rig> setup = null)
     {
         return SessionScene.Session(r =>
