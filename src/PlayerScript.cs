@@ -3111,10 +3111,10 @@ public class PlayerScript : MonoBehaviour
                             PDADeviceTxt.text = "<color=cyan>" + deviceName + "</color> \nHacking (" + Mathf.RoundToInt(loadSignalBar.fillAmount * 100).ToString() + "%)";
                         }
                         }
-                        else
+                        else if ((bool)DeviceHack.GetComponent<SecurityCamera>())
                         {
-                        // This text reads SecurityCamera, so a disabled electric lock with no
-                        // camera component would throw here.
+                        // Only a disabled camera counts down; an unlocked electric lock shows no
+                        // countdown.
                         PDADeviceTxt.text = "<color=cyan>" + deviceName + "</color> \nDisabled for " + DeviceHack.gameObject.GetComponent<SecurityCamera>().reenable.ToString() + " seconds";
                         }
                         // When the bar fills, the hands are emptied and the PDA minigame opens.

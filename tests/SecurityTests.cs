@@ -337,6 +337,18 @@ public class SecurityTests : EngineTest
     }
 
     [Fact]
+    public void HoldingThePdaAtAnUnlockedElectricLockLoadsNothing()
+    {
+        Rig rig = Heist.Player(r => Heist.Box("ElectricLock", "ElectricLock", Heist.Front).AddComponent<ElectricLock>().locked = false);
+        rig.PS.SelectPDA();
+        Engine.Run(0.5f);
+        Engine.SetKey(KeyCode.Mouse0, true);
+        Engine.Run(2f);
+        Assert.Equal(0f, rig.PS.loadSignalBar.fillAmount);
+        Assert.False(rig.PS.isHacking);
+    }
+
+    [Fact]
     public void FiveMissedSignalsLoseTheHijack()
     {
         Rig rig = Pda();
