@@ -248,8 +248,9 @@ public class SimpleFenceBuilderAssets : MonoBehaviour
     {
         float rlength = 0;
 
-        // Any name starting with Gap takes its length from the name, not from a Renderer.
-        if (obj.name.StartsWith("Gap"))
+        // A name of Gap and a plain number takes its length from the name, not from a Renderer;
+        // any other name is measured.
+        if (obj.name.StartsWith("Gap") && float.TryParse(obj.name.Replace("Gap", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))
         {
             rlength = SetGapDefaultLengths(obj, Axis);
         }
@@ -271,7 +272,7 @@ public class SimpleFenceBuilderAssets : MonoBehaviour
     {
         Vector3 newOffset = Vector3.zero;
 
-        if (obj.name.StartsWith("Gap"))
+        if (obj.name.StartsWith("Gap") && float.TryParse(obj.name.Replace("Gap", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))
         {
             newOffset = SetGapDefaultOffsets(obj, Axis);
         }
@@ -300,8 +301,7 @@ public class SimpleFenceBuilderAssets : MonoBehaviour
     float SetGapDefaultLengths(GameObject obj, _primaryAxis Axis)
     {
         // Every "Gap" is removed, so Gap2.5 gives 2.5. InvariantCulture keeps '.' as the decimal
-        // mark in any locale. A leftover that isn't a number, such as "Gap (1)", throws
-        // FormatException.
+        // mark in any locale. Callers pass only names whose leftover is a number.
         return (float.Parse(obj.name.Replace("Gap", ""), CultureInfo.InvariantCulture));
     }
 
