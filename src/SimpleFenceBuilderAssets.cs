@@ -250,7 +250,7 @@ public class SimpleFenceBuilderAssets : MonoBehaviour
 
         // A name of Gap and a plain number takes its length from the name, not from a Renderer;
         // any other name is measured.
-        if (obj.name.StartsWith("Gap") && float.TryParse(obj.name.Replace("Gap", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))
+        if (IsNumberedGap(obj))
         {
             rlength = SetGapDefaultLengths(obj, Axis);
         }
@@ -272,7 +272,7 @@ public class SimpleFenceBuilderAssets : MonoBehaviour
     {
         Vector3 newOffset = Vector3.zero;
 
-        if (obj.name.StartsWith("Gap") && float.TryParse(obj.name.Replace("Gap", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _))
+        if (IsNumberedGap(obj))
         {
             newOffset = SetGapDefaultOffsets(obj, Axis);
         }
@@ -295,6 +295,12 @@ public class SimpleFenceBuilderAssets : MonoBehaviour
         }
 
         return newOffset;
+    }
+
+    // A name of Gap and a plain number, read as SetGapDefaultLengths reads it.
+    bool IsNumberedGap(GameObject obj)
+    {
+        return obj.name.StartsWith("Gap") && float.TryParse(obj.name.Replace("Gap", ""), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _);
     }
 
     //we need some defaults for our 'Gaps' to make them predictable
